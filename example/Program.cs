@@ -10,6 +10,7 @@ static class Program
 
 	static void Main(string[] args)
 	{
+		PlayerPrefs.path = args.Length > 0 ? args[0] : "playerprefs.txt";
 		Engine.scenes.Add(Scenes.Loader);
 		Engine.scenes.Add(Scenes.Game);
 		Engine.LoadScene(0);
@@ -33,6 +34,7 @@ static class Program
 					break;
 			}
 		}
+		Application.Quit();
 	}
 
 	/// <summary>Prints every text on screen.</summary>

@@ -18,6 +18,8 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
 		internal static int levelToLoad = -1;
+		/// <summary>Answers of the plug-ins, delivered at the start of the next frame.</summary>
+		internal static readonly List<Action> later = new List<Action>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Component> pending = new List<Component>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -50,18 +52,27 @@ namespace UnityEngine
 		{
 			frameCount++;
 			Time.now += dt;
+			Action[] answers = later.ToArray();
+			later.Clear();
+			foreach (Action answer in answers) answer();
 			RunStarts();
 			Time.deltaTime = FixedStep;
-			for (; fixedTime + FixedStep <= Time.now; fixedTime += FixedStep) Call("FixedUpdate");
+			for (; fixedTime + FixedStep <= Time.now; fixedTime += FixedStep)
+			{
+				Call("FixedUpdate");
+				foreach (Component c in Live<Rigidbody>()) ((Rigidbody)c).Step(FixedStep);
+			}
 			Time.deltaTime = dt;
 			RunStarts();
 			Call("Update");
+			foreach (Component c in Live<Animation>()) if (((Animation)c).enabled) ((Animation)c).Step(dt);
 			foreach (Coroutine co in coroutines.ToArray())
 			{
 				if (co.done || co.frame >= frameCount || (co.waitFor != null && !co.waitFor.done) || Time.now < co.resumeTime) continue;
 				Step(co);
 			}
 			coroutines.RemoveAll(co => co.done);
+			UpdateVisibility();
 			while (destroyQueue.Count > 0)
 			{
 				Object o = destroyQueue[0];
@@ -74,6 +85,35 @@ namespace UnityEngine
 				levelToLoad = -1;
 				LoadScene(level);
 			}
+		}
+
+		/// <summary>The components of type T on active scene objects.</summary>
+		internal static List<Component> Live<T>() where T : Component
+		{
+			List<Component> found = new List<Component>();
+			foreach (GameObject go in objects)
+				if (!go.prefab && go.activeInHierarchy)
+					foreach (Component c in go.components)
+						if (c is T && !c.destroyed) found.Add(c);
+			return found;
+		}
+
+		/// <summary>Sends OnBecameVisible and OnBecameInvisible to the scripts of renderers whose visibility changed.</summary>
+		static void UpdateVisibility()
+		{
+			Camera camera = Camera.main;
+			foreach (GameObject go in objects.ToArray())
+				foreach (Component c in go.components.ToArray())
+				{
+					Renderer r = c as Renderer;
+					if (r == null || r.destroyed || go.prefab) continue;
+					bool active = go.activeInHierarchy;
+					bool seen = active && r.enabled && camera != null && camera.Sees(r.transform.position);
+					if (seen == r.visible) continue;
+					r.visible = seen;
+					if (active)
+						foreach (Component script in go.components.ToArray()) Send(script, seen ? "OnBecameVisible" : "OnBecameInvisible");
+				}
 		}
 
 		static bool Live(MonoBehaviour mb) { return !mb.destroyed && !mb.gameObject.prefab && mb.gameObject.activeInHierarchy; }
@@ -306,7 +346,7 @@ namespace UnityEngine
 		public static float time { get { return (float)now; } }
 	}
 
-	public static class Application
+	public static partial class Application
 	{
 		/// <summary>The level is loaded at the end of the frame.</summary>
 		public static void LoadLevel(int index) { Engine.levelToLoad = index; }

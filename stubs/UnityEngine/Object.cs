@@ -101,6 +101,8 @@ namespace UnityEngine
 		}
 
 		public Renderer renderer { get { return (Renderer)GetComponent(typeof(Renderer)); } }
+		public Collider collider { get { return (Collider)GetComponent(typeof(Collider)); } }
+		public Rigidbody rigidbody { get { return (Rigidbody)GetComponent(typeof(Rigidbody)); } }
 	}
 
 	public class Component : Object
@@ -112,6 +114,10 @@ namespace UnityEngine
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
 		public Renderer renderer { get { return (Renderer)owner.GetComponent(typeof(Renderer)); } }
+		public Collider collider { get { return (Collider)owner.GetComponent(typeof(Collider)); } }
+		public Rigidbody rigidbody { get { return (Rigidbody)owner.GetComponent(typeof(Rigidbody)); } }
+		public Animation animation { get { return (Animation)owner.GetComponent(typeof(Animation)); } }
+		public AudioSource audio { get { return (AudioSource)owner.GetComponent(typeof(AudioSource)); } }
 
 		public bool CompareTag(string tag) { return owner.tag == tag; }
 
