@@ -1,50 +1,118 @@
 // The start: plays Unity's part for the game. It builds the two scenes, runs the frame loop at 30 frames
 // a second and reads the player's commands from standard input (README.md lists them).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	const float FrameTime = 1f / 30f;
+	static readonly string[] screens = { "SPLASH", "MAIN", "CREDITS", "STAGE", "SHOP_ITEMS", "SHOP_COINS", "PLAY", "PAUSE", "GAMEOVER" };
+	static int shownScreen = -1;
 
 	static void Main(string[] args)
 	{
-		PlayerPrefs.path = args.Length > 0 ? args[0] : "playerprefs.txt";
-		Engine.scenes.Add(Scenes.Loader);
-		Engine.scenes.Add(Scenes.Game);
-		Engine.LoadScene(0);
+		Start(args.Length > 0 ? args[0] : "playerprefs.txt");
 		string line;
-		while (!Engine.quit && (line = Console.ReadLine()) != null)
-		{
-			string[] words = line.Trim().Split(' ', 2);
-			switch (words[0])
-			{
-				case "wait":
-					int frames = (int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / FrameTime);
-					for (int i = 0; i < frames && !Engine.quit; i++) Engine.Frame(FrameTime);
-					break;
-				case "show":
-					Show();
-					break;
-				case "":
-					break;
-				default:
-					Console.WriteLine("unknown command: " + line);
-					break;
-			}
-		}
+		while (!Engine.quit && (line = Console.ReadLine()) != null) Command(line);
 		Application.Quit();
 	}
 
-	/// <summary>Prints every text on screen.</summary>
+	/// <summary>Starts the game on the given prefs file: scene 0, which loads scene 1.</summary>
+	public static void Start(string prefs)
+	{
+		PlayerPrefs.path = prefs;
+		Engine.scenes.Clear();
+		Engine.scenes.Add(Scenes.Loader);
+		Engine.scenes.Add(Scenes.Game);
+		Engine.LoadScene(0);
+	}
+
+	/// <summary>Carries out one command line.</summary>
+	public static void Command(string line)
+	{
+		string[] words = line.Trim().Split(' ', 2);
+		string argument = words.Length > 1 ? words[1] : "";
+		switch (words[0])
+		{
+			case "wait":
+				Frames((int)Math.Round(float.Parse(argument, CultureInfo.InvariantCulture) / FrameTime));
+				break;
+			case "tap":
+				Tap(argument);
+				break;
+			case "key":
+				Input.keysDown.Add(argument);
+				Frames(1);
+				break;
+			case "alert":
+				if (!EtceteraAndroid.AnswerAlert(argument)) Console.WriteLine("alert: no open dialog has " + argument);
+				Frames(1);
+				break;
+			case "show":
+				Show();
+				break;
+			case "":
+				break;
+			default:
+				Console.WriteLine("unknown command: " + line);
+				break;
+		}
+	}
+
+	/// <summary>Runs frames; the input set for the first one is cleared after it.</summary>
+	static void Frames(int count)
+	{
+		for (int i = 0; i < count && !Engine.quit; i++)
+		{
+			Engine.Frame(FrameTime);
+			Input.keysDown.Clear();
+			Input.touches = new Touch[0];
+			if (LoopHandler.loopMainState != shownScreen && GameObject.Find("loopHandler") != null)
+			{
+				shownScreen = LoopHandler.loopMainState;
+				Console.WriteLine("screen: " + screens[shownScreen]);
+			}
+		}
+	}
+
+	/// <summary>A touch down on the screen point of the named collider, and up on the next frame.</summary>
+	static void Tap(string name)
+	{
+		GameObject target = GameObject.Find(name);
+		if (target == null || target.collider == null)
+		{
+			Console.WriteLine("tap: " + name + " is not on screen");
+			return;
+		}
+		Vector2 point = Camera.main.WorldToScreenPoint(target.transform.position);
+		Input.touches = new[] { new Touch { fingerId = 0, position = point, phase = TouchPhase.Began } };
+		Frames(1);
+		Input.touches = new[] { new Touch { fingerId = 0, position = point, phase = TouchPhase.Ended } };
+		Frames(1);
+	}
+
+	/// <summary>Prints the screen, the texts and buttons on it, and the player's wallet and items.</summary>
 	static void Show()
 	{
 		Console.WriteLine("--- show at " + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + " s");
+		List<string> buttons = new List<string>();
+		bool game = false;
 		foreach (GameObject go in Engine.Objects)
 		{
+			if (!go.activeInHierarchy) continue;
 			TextMesh text = go.GetComponent(typeof(TextMesh)) as TextMesh;
-			if (text != null && go.activeInHierarchy && go.renderer != null && go.renderer.enabled) Console.WriteLine(go.name + ": " + text.text);
+			if (text != null && text.text != "" && go.renderer.enabled && go.renderer.material.color.a > 0) Console.WriteLine(go.name + ": " + text.text);
+			if (go.name.StartsWith("button")) buttons.Add(go.name);
+			game |= go.name == "loopHandler";
 		}
+		if (!game) return;
+		Console.WriteLine("screen: " + screens[LoopHandler.loopMainState]);
+		Console.WriteLine("buttons: " + string.Join(" ", buttons));
+		Console.WriteLine("coins " + LoopHandler.availableCoins + ", levels: coins " + LoopHandler.coinsLevel + " stars " + LoopHandler.starsFrequencyLevel
+			+ " magnet " + LoopHandler.magnetDurationLevel + " skate " + LoopHandler.invincibilityDurationLevel + ", chainsaw " + LoopHandler.chainsawCount
+			+ " shotgun " + LoopHandler.shotgunCount + " helmets " + LoopHandler.lifeCount + ", ads " + (LoopHandler.adsRemoved ? "removed" : "on")
+			+ ", how-to " + LoopHandler.enableHowToPlay + " music " + LoopHandler.enableMusic + " sound " + LoopHandler.enableSound);
 	}
 }

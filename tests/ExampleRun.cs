@@ -19,6 +19,20 @@ static class ExampleRun
 		return output;
 	}
 
+	/// <summary>From the start to the main menu, skipping the sign-in.</summary>
+	public const string ToMain = "wait 9\nkey escape\nwait 3\n";
+
+	/// <summary>A prefs file holding the given lines.</summary>
+	public static string Prefs(params string[] lines)
+	{
+		string path = NewPrefs();
+		File.WriteAllLines(path, lines);
+		return path;
+	}
+
+	/// <summary>The output of each show, in order; item 0 is what came before the first.</summary>
+	public static string[] Shows(string output) { return output.Split("--- show"); }
+
 	/// <summary>A path for a prefs file that does not exist yet.</summary>
 	public static string NewPrefs() { return Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".prefs"); }
 }

@@ -137,6 +137,9 @@ public class LoopHandler : MonoBehaviour
     private string ADMOB_BANNER_ID_IOS = "ADMOB_BANNER_ID_IOS_PLACEHOLDER";
     private string ADMOB_INTERSTITIAL_ID_IOS = "ADMOB_INTERSTITIAL_ID_IOS_PLACEHOLDER";
     
+    // Google IAB public key
+    private string GOOGLE_IAB_PUBLIC_KEY_ANDROID = "GOOGLE_IAB_PUBLIC_KEY_ANDROID_PLACEHOLDER";
+    
     // Coins
     public static int availableCoins = 0;
 	public static int lastAvailableCoins = 0;
@@ -406,6 +409,148 @@ public class LoopHandler : MonoBehaviour
 	private Transform cameraTransform;
 	private Transform objectTransform;
 
+	/// <summary>
+	/// Sets the platform and screen statics, which HowToPlayManager's Awake reads, takes every private
+	/// reference from its public counterpart, loads the saved data, lays out the screen for the splash
+	/// and joins the plug-ins.
+	/// </summary>
+	public void Awake()
+	{
+		if (Application.platform == RuntimePlatform.Android) {
+			devicePlatform = PLATFORM_ANDROID;
+		} else if (Application.platform == RuntimePlatform.IPhonePlayer) {
+			devicePlatform = PLATFORM_IOS;
+		} else {
+			devicePlatform = PLATFORM_DESKTOP;
+		}
+		xWidth = Screen.width;
+		yHeight = Screen.height;
+		// Truncated to two decimals, so that it equals one of the SCREEN_AR constants.
+		deviceScreenAR = Mathf.Floor(xWidth / yHeight * 100f) / 100f;
+		if (Screen.dpi > 0) {
+			isTablet = (Mathf.Sqrt(xWidth * xWidth + yHeight * yHeight) / Screen.dpi) >= 7f;
+		}
+		
+		objectTransform = transform;
+		mainCamera = Camera.main;
+		cameraTransform = mainCamera.transform;
+		eGameTitleTransform = eGameTitleRenderer.transform;
+		buttonRemoveAdsTransform = buttonRemoveAdsRenderer.transform;
+		buttonBuyCoinsTransform = buttonBuyCoinsRenderer.transform;
+		logoEffect1Script = (LogoEffectHandler)eCBGLogoRenderer.GetComponent(typeof(LogoEffectHandler));
+		logoEffect2Script = (LogoEffectHandler)eCBGNameRenderer.GetComponent(typeof(LogoEffectHandler));
+		buttonStartCollider = buttonStartRenderer.collider;
+		buttonStartScript = (ButtonStandardHandler)buttonStartRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonMoreGamesCollider = buttonMoreGamesRenderer.collider;
+		buttonMoreGamesScript = (ButtonStandardHandler)buttonMoreGamesRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonSocialGamingCollider = buttonSocialGamingRenderer.collider;
+		buttonSocialGamingScript = (ButtonStandardHandler)buttonSocialGamingRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonCreditsCollider = buttonCreditsRenderer.collider;
+		buttonCreditsScript = (ButtonStandardHandler)buttonCreditsRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonQuitCollider = buttonQuitRenderer.collider;
+		buttonQuitScript = (ButtonStandardHandler)buttonQuitRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonClearDataCollider = buttonClearDataRenderer.collider;
+		buttonClearDataScript = (ButtonStandardHandler)buttonClearDataRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonHowToOnCollider = buttonHowToOnRenderer.collider;
+		buttonHowToOnScript = (ButtonStandardHandler)buttonHowToOnRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonMusicOnCollider = buttonMusicOnRenderer.collider;
+		buttonMusicOnScript = (ButtonStandardHandler)buttonMusicOnRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonSoundOnCollider = buttonSoundOnRenderer.collider;
+		buttonSoundOnScript = (ButtonStandardHandler)buttonSoundOnRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonBack01Collider = buttonBack01Renderer.collider;
+		buttonBack01Script = (ButtonStandardHandler)buttonBack01Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonBack02Collider = buttonBack02Renderer.collider;
+		buttonBack02Script = (ButtonStandardHandler)buttonBack02Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonBack03Collider = buttonBack03Renderer.collider;
+		buttonBack03Script = (ButtonStandardHandler)buttonBack03Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonBack04Collider = buttonBack04Renderer.collider;
+		buttonBack04Script = (ButtonStandardHandler)buttonBack04Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonMenu01Collider = buttonMenu01Renderer.collider;
+		buttonMenu01Script = (ButtonStandardHandler)buttonMenu01Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonMenu02Collider = buttonMenu02Renderer.collider;
+		buttonMenu02Script = (ButtonStandardHandler)buttonMenu02Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonResume01Collider = buttonResume01Renderer.collider;
+		buttonResume01Script = (ButtonStandardHandler)buttonResume01Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonResume02Collider = buttonResume02Renderer.collider;
+		buttonResume02Script = (ButtonStandardHandler)buttonResume02Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonRetryCollider = buttonRetryRenderer.collider;
+		buttonRetryScript = (ButtonStandardHandler)buttonRetryRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonPauseCollider = buttonPauseRenderer.collider;
+		buttonPauseScript = (ButtonStandardHandler)buttonPauseRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonRunCollider = buttonRunRenderer.collider;
+		buttonRunScript = (ButtonStandardHandler)buttonRunRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonShopCollider = buttonShopRenderer.collider;
+		buttonShopScript = (ButtonStandardHandler)buttonShopRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonFreeCoinsCollider = buttonFreeCoinsRenderer.collider;
+		buttonFreeCoinsScript = (ButtonStandardHandler)buttonFreeCoinsRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonRemoveAdsCollider = buttonRemoveAdsRenderer.collider;
+		buttonRemoveAdsScript = (ButtonStandardHandler)buttonRemoveAdsRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonBuyCoinsCollider = buttonBuyCoinsRenderer.collider;
+		buttonBuyCoinsScript = (ButtonStandardHandler)buttonBuyCoinsRenderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonItemPurchase01Collider = buttonItemPurchase01Renderer.collider;
+		buttonItemPurchase01Script = (ButtonStandardHandler)buttonItemPurchase01Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonItemPurchase02Collider = buttonItemPurchase02Renderer.collider;
+		buttonItemPurchase02Script = (ButtonStandardHandler)buttonItemPurchase02Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonItemPurchase03Collider = buttonItemPurchase03Renderer.collider;
+		buttonItemPurchase03Script = (ButtonStandardHandler)buttonItemPurchase03Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonItemPurchase04Collider = buttonItemPurchase04Renderer.collider;
+		buttonItemPurchase04Script = (ButtonStandardHandler)buttonItemPurchase04Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonItemPurchase05Collider = buttonItemPurchase05Renderer.collider;
+		buttonItemPurchase05Script = (ButtonStandardHandler)buttonItemPurchase05Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonItemPurchase06Collider = buttonItemPurchase06Renderer.collider;
+		buttonItemPurchase06Script = (ButtonStandardHandler)buttonItemPurchase06Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonItemPurchase07Collider = buttonItemPurchase07Renderer.collider;
+		buttonItemPurchase07Script = (ButtonStandardHandler)buttonItemPurchase07Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonCoinsPurchase01Collider = buttonCoinsPurchase01Renderer.collider;
+		buttonCoinsPurchase01Script = (ButtonStandardHandler)buttonCoinsPurchase01Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonCoinsPurchase02Collider = buttonCoinsPurchase02Renderer.collider;
+		buttonCoinsPurchase02Script = (ButtonStandardHandler)buttonCoinsPurchase02Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonCoinsPurchase03Collider = buttonCoinsPurchase03Renderer.collider;
+		buttonCoinsPurchase03Script = (ButtonStandardHandler)buttonCoinsPurchase03Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonCoinsPurchase04Collider = buttonCoinsPurchase04Renderer.collider;
+		buttonCoinsPurchase04Script = (ButtonStandardHandler)buttonCoinsPurchase04Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonCoinsPurchase05Collider = buttonCoinsPurchase05Renderer.collider;
+		buttonCoinsPurchase05Script = (ButtonStandardHandler)buttonCoinsPurchase05Renderer.GetComponent(typeof(ButtonStandardHandler));
+		buttonLifeUpInGameCollider = buttonLifeUpInGameRenderer.collider;
+		buttonInvincibilityInGameCollider = buttonInvincibilityInGameRenderer.collider;
+		buttonChainsawInGameCollider = buttonChainsawInGameRenderer.collider;
+		buttonShotgunInGameCollider = buttonShotgunInGameRenderer.collider;
+		buttonLifeUpScript = (BounceEffect)buttonLifeUpInGameRenderer.GetComponent(typeof(BounceEffect));
+		buttonInvincibilityScript = (BounceEffect)buttonInvincibilityInGameRenderer.GetComponent(typeof(BounceEffect));
+		buttonChainsawScript = (BounceEffect)buttonChainsawInGameRenderer.GetComponent(typeof(BounceEffect));
+		buttonShotgunScript = (BounceEffect)buttonShotgunInGameRenderer.GetComponent(typeof(BounceEffect));
+		textPauseScript = (SimpleTextHandler)textPause.GetComponent(typeof(SimpleTextHandler));
+		textGameOverScript = (SimpleTextHandler)textGameOver.GetComponent(typeof(SimpleTextHandler));
+		textZombieMsgScript = (SimpleTextHandler)textZombieMsg.GetComponent(typeof(SimpleTextHandler));
+		textZombieCountScript = (SimpleTextHandler)textZombieCount.GetComponent(typeof(SimpleTextHandler));
+		textShootLeftScript = (SimpleTextHandler)textShootLeft.GetComponent(typeof(SimpleTextHandler));
+		textPlaytimeMsgScript = (SimpleTextHandler)textPlaytimeMsg.GetComponent(typeof(SimpleTextHandler));
+		textPlaytimeScoreScript = (SimpleTextHandler)textPlaytimeScore.GetComponent(typeof(SimpleTextHandler));
+		
+		InitUserData();
+		AdjustToCurrentScreen();
+		ActivateUI();
+		
+		if (devicePlatform == PLATFORM_ANDROID) {
+			GoogleIAB.init(GOOGLE_IAB_PUBLIC_KEY_ANDROID);
+			EtceteraAndroidManager.alertButtonClickedEvent += AlertButtonClickedEvent;
+			GoogleIABManager.billingSupportedEvent += BillingSupportedEvent;
+			GoogleIABManager.queryInventorySucceededEvent += QueryInventorySucceededEvent;
+			GoogleIABManager.purchaseSucceededEvent += PurchaseSucceededEvent;
+			GoogleIABManager.purchaseFailedEvent += PurchaseFailedEvent;
+			GoogleIABManager.consumePurchaseSucceededEvent += ConsumePurchaseSucceededEvent;
+			GoogleIABManager.consumePurchaseFailedEvent += ConsumePurchaseFailedEvent;
+			ChartboostAndroidManager.didCacheInterstitialEvent += DidCacheInterstitialEvent;
+			ChartboostAndroidManager.didFailToCacheInterstitialEvent += DidFailToCacheInterstitialEvent;
+			ChartboostAndroidManager.didCacheMoreAppsEvent += DidCacheMoreAppsEvent;
+			ChartboostAndroidManager.didFailToCacheMoreAppsEvent += DidFailToCacheMoreAppsEvent;
+			ChartboostAndroidManager.didCompleteRewardedVideoEvent += DidCompleteRewardedVideoEvent;
+			ChartboostAndroidManager.didFailToLoadRewardedVideoEvent += DidFailToLoadRewardedVideoEvent;
+			AdMobAndroidManager.interstitialReceivedAdEvent += InterstitialReceivedAdEvent;
+			AdMobAndroidManager.interstitialFailedToReceiveAdEvent += InterstitialFailedToReceiveAdEvent;
+		}
+	}
+	
 	public void Start() 
 	{
 		if (Application.internetReachability != NetworkReachability.NotReachable) 
@@ -3423,6 +3568,11 @@ public class LoopHandler : MonoBehaviour
 	}
 	
     void RemoveAds() {
+        adsRemoved = true;
+        PlayerPrefs.SetInt("zafterme_content_1_no.ads", 1);
+        PlayerPrefs.Save();
+        StartCoroutine(ShowBannerAd(false, 0f));
+        buttonRemoveAdsRenderer.gameObject.SetActive(false);
     }
 	
 	public void UnlockItem(int itemId, bool spendCoins)

@@ -20,7 +20,7 @@ public static class EtceteraAndroid
 
 	public static void askForReview(int launchesUntilPrompt, int hoursUntilFirstPrompt, int hoursBetweenPrompts, string title, string message, bool isAmazonAppStore)
 	{
-		Console.WriteLine("[alert] review asked: " + title);
+		Console.WriteLine("[alert] review asked");
 	}
 
 	public static void resetAskForReview() { Console.WriteLine("[alert] review reset"); }
