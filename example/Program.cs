@@ -46,6 +46,9 @@ public static class Program
 				Input.keysDown.Add(argument);
 				Frames(1);
 				break;
+			case "swipe":
+				Swipe(argument);
+				break;
 			case "alert":
 				if (!EtceteraAndroid.AnswerAlert(argument)) Console.WriteLine("alert: no open dialog has " + argument);
 				Frames(1);
@@ -93,6 +96,23 @@ public static class Program
 		Frames(1);
 	}
 
+	/// <summary>A finger stroke of 120 pixels from the middle of the screen: down, moved, up.</summary>
+	static void Swipe(string direction)
+	{
+		Vector2 from = new Vector2(Screen.width / 2, Screen.height / 2), to = from;
+		if (direction == "left") to.x -= 120;
+		else if (direction == "right") to.x += 120;
+		else if (direction == "up") to.y += 120;
+		else if (direction == "down") to.y -= 120;
+		else Console.WriteLine("swipe: left, right, up or down");
+		Input.touches = new[] { new Touch { fingerId = 0, position = from, phase = TouchPhase.Began } };
+		Frames(1);
+		Input.touches = new[] { new Touch { fingerId = 0, position = to, phase = TouchPhase.Moved } };
+		Frames(1);
+		Input.touches = new[] { new Touch { fingerId = 0, position = to, phase = TouchPhase.Ended } };
+		Frames(1);
+	}
+
 	/// <summary>Prints the screen, the texts and buttons on it, and the player's wallet and items.</summary>
 	static void Show()
 	{
@@ -114,5 +134,12 @@ public static class Program
 			+ " magnet " + LoopHandler.magnetDurationLevel + " skate " + LoopHandler.invincibilityDurationLevel + ", chainsaw " + LoopHandler.chainsawCount
 			+ " shotgun " + LoopHandler.shotgunCount + " helmets " + LoopHandler.lifeCount + ", ads " + (LoopHandler.adsRemoved ? "removed" : "on")
 			+ ", how-to " + LoopHandler.enableHowToPlay + " music " + LoopHandler.enableMusic + " sound " + LoopHandler.enableSound);
+		if (LoopHandler.currentHowToPlayState != -1)
+			Console.WriteLine("how-to panel: " + ((HowToPlayManager)GameObject.Find("howToManager").GetComponent(typeof(HowToPlayManager))).currentHowToID);
+		if (StageHandler.stageState == StageHandler.NONE || PlayerHandler.objectTransform == null) return;
+		Vector3 at = PlayerHandler.objectTransform.position;
+		string[] states = { "BORN", "LIVE", "DEAD" };
+		Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "runner at ({0:0.0}, {1:0.0}, {2:0.0}), {3}, distance {4}m, score {5}, coins {6}",
+			at.x, at.y, at.z, states[PlayerHandler.state], StageHandler.distTraveled, ScoreHandler.currentScore, ScoreHandler.coinsCollectedCount));
 	}
 }

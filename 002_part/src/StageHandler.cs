@@ -113,6 +113,9 @@ public class StageHandler : MonoBehaviour {
 		envTime			= ENV_DAY;
 		envState		= CITY_STATE;
 		
+		// The runner of the last run may still have asked for a game over in its final frame.
+		LoopHandler.needGameOverState	= false;
+		
 		scoreHandler.Clear( true );
 		scoreHandler.Init();
 		

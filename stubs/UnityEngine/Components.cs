@@ -146,7 +146,11 @@ namespace UnityEngine
 			Console.WriteLine("[audio] " + name + " plays " + clip.name);
 		}
 
-		public void Pause() { playing = false; }
+		public void Pause()
+		{
+			if (playing) Console.WriteLine("[audio] " + name + " pauses");
+			playing = false;
+		}
 
 		public void Stop()
 		{
@@ -200,6 +204,38 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		/// <summary>
+		/// Sends OnTriggerEnter, OnTriggerStay and OnTriggerExit to the scripts of both objects of every pair
+		/// of boxes that overlap where at least one is a trigger.
+		/// </summary>
+		internal static void Step()
+		{
+			List<BoxCollider> boxes = new List<BoxCollider>();
+			foreach (Component c in Engine.Live<BoxCollider>()) if (((BoxCollider)c).enabled) boxes.Add((BoxCollider)c);
+			Vector3[] mids = new Vector3[boxes.Count], halves = new Vector3[boxes.Count];
+			for (int i = 0; i < boxes.Count; i++) boxes[i].WorldBox(out mids[i], out halves[i]);
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < boxes.Count; i++)
+				for (int j = i + 1; j < boxes.Count; j++)
+				{
+					Vector3 d = mids[i] - mids[j], h = halves[i] + halves[j];
+					if ((boxes[i].isTrigger || boxes[j].isTrigger) && Math.Abs(d.x) < h.x && Math.Abs(d.y) < h.y && Math.Abs(d.z) < h.z)
+						now.Add((boxes[i], boxes[j]));
+				}
+			foreach ((Collider, Collider) pair in now) Tell(pair, touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
+			foreach ((Collider, Collider) pair in touching)
+				if (!now.Contains(pair) && pair.Item1.Live && pair.Item2.Live) Tell(pair, "OnTriggerExit");
+			touching = now;
+		}
+
+		static void Tell((Collider, Collider) pair, string message)
+		{
+			foreach (Component c in pair.Item1.gameObject.components.ToArray()) if (pair.Item1.Live && pair.Item2.Live) Engine.Send(c, message, pair.Item2);
+			foreach (Component c in pair.Item2.gameObject.components.ToArray()) if (pair.Item1.Live && pair.Item2.Live) Engine.Send(c, message, pair.Item1);
+		}
+
 		/// <summary>Whether a collider on a layer of the mask lies within radius of the segment.</summary>
 		public static bool CheckCapsule(Vector3 start, Vector3 end, float radius, int layerMask)
 		{

@@ -30,11 +30,7 @@ namespace UnityEngine
 		public static IEnumerable<GameObject> Objects { get { return objects.ToArray(); } }
 
 		/// <summary>Marks a scene object as an asset: it gets no messages and is only cloned.</summary>
-		public static void Prefab(GameObject go)
-		{
-			go.prefab = true;
-			foreach (Transform child in go.transform.children) Prefab(child.gameObject);
-		}
+		public static void Prefab(GameObject go) { go.prefabRoot = true; }
 
 		public static void LoadScene(int level)
 		{
@@ -63,6 +59,7 @@ namespace UnityEngine
 				foreach (Component c in Live<Rigidbody>()) ((Rigidbody)c).Step(FixedStep);
 			}
 			Time.deltaTime = dt;
+			Physics.Step();
 			RunStarts();
 			Call("Update");
 			foreach (Component c in Live<Animation>()) if (((Animation)c).enabled) ((Animation)c).Step(dt);

@@ -50,7 +50,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool active = true;
-		internal bool prefab;
+		internal bool prefabRoot;
 		internal bool kept;
 		public int layer;
 		public string tag = "Untagged";
@@ -63,6 +63,8 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
+		/// <summary>Part of an asset that the host marked as a prefab: it gets no messages and is only cloned.</summary>
+		internal bool prefab { get { return prefabRoot || (!(transform.parentTransform is null) && transform.parentTransform.gameObject.prefab); } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parentTransform is null || transform.parentTransform.gameObject.activeInHierarchy); } }
 
