@@ -131,7 +131,7 @@ public static class Scenes
 		for (int i = 0; i < bonuses.Length; i++)
 		{
 			GameObject bonus = Prefab(Object(bonuses[i] + "Prefab", null));
-			BonusHandler handler = Box(bonuses[i], bonus.transform, i < 5 ? StageHandler.BONUS_COIN : i == 5 ? StageHandler.BONUS_STAR : StageHandler.BONUS_MAGNET, Vector3.zero, new Vector3(1, 1, 1)).AddComponent<BonusHandler>();
+			BonusHandler handler = Box(bonuses[i], bonus.transform, i < 5 ? StageHandler.BONUS_COIN : i == 5 ? StageHandler.BONUS_STAR : StageHandler.BONUS_MAGNET, Vector3.zero, new Vector3(2.2f, 1.5f, 1)).AddComponent<BonusHandler>();
 			handler.bonusType = i < 5 ? BonusHandler.TYPE_COIN : i == 5 ? BonusHandler.TYPE_STAR : BonusHandler.TYPE_MAGNET;
 			if (i < 5) handler.gameObject.tag = (string)typeof(StageHandler).GetField("COIN_0" + (i + 1)).GetValue(null);
 			handler.gameObject.AddComponent<MeshRenderer>();
@@ -171,10 +171,11 @@ public static class Scenes
 	/// <summary>
 	/// The street's triggers, LAYER@metres from the start[:depth]: a quiet stretch with a gallery (whose triggers are as
 	/// deep as the runner's way in and out) and a crossing (two triggers under its root), then generation from each
-	/// START_GEN to the next STOP_GEN. The boxes reach below ground for the gallery.
+	/// START_GEN to the next STOP_GEN, a level more at each. The boxes reach below ground for the gallery.
 	/// </summary>
-	const string Street = "STOP_GEN@5 NEAR_GALLERY@120 GALLERY@156:22 GALLERY@249.25:28.5 CROSS@300 START_GEN@340 STOP_GEN@520 START_GEN@550 "
-		+ "STOP_GEN@720 START_GEN@750 STOP_GEN@920 START_GEN@950 END_OF_ENV@990";
+	const string Street = "STOP_GEN@5 NEAR_GALLERY@120 GALLERY@156:22 GALLERY@249.25:28.5 CROSS@300 START_GEN@340 STOP_GEN@385 START_GEN@400 "
+		+ "STOP_GEN@445 START_GEN@460 STOP_GEN@505 START_GEN@520 STOP_GEN@565 START_GEN@580 STOP_GEN@625 START_GEN@640 STOP_GEN@685 START_GEN@700 "
+		+ "STOP_GEN@745 START_GEN@760 STOP_GEN@805 START_GEN@820 STOP_GEN@865 START_GEN@880 STOP_GEN@925 START_GEN@940 END_OF_ENV@990";
 
 	/// <summary>The runner, facing down the street, with every object PlayerHandler names.</summary>
 	static Transform Player()

@@ -131,13 +131,24 @@ namespace UnityEngine
 	/// <summary>Keeps its state and prints what it plays.</summary>
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
+		private AudioClip current;
 		public bool mute;
 		public bool loop;
 		public float volume = 1;
 		[NonSerialized] private bool playing;
 
 		public bool isPlaying { get { return playing; } }
+
+		/// <summary>A new clip stops the one playing.</summary>
+		public AudioClip clip
+		{
+			get { return current; }
+			set
+			{
+				if (value != current) playing = false;
+				current = value;
+			}
+		}
 
 		public void Play()
 		{
