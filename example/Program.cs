@@ -139,7 +139,9 @@ public static class Program
 		if (StageHandler.stageState == StageHandler.NONE || PlayerHandler.objectTransform == null) return;
 		Vector3 at = PlayerHandler.objectTransform.position;
 		string[] states = { "BORN", "LIVE", "DEAD" };
-		Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "runner at ({0:0.0}, {1:0.0}, {2:0.0}), {3}, distance {4}m, score {5}, coins {6}",
-			at.x, at.y, at.z, states[PlayerHandler.state], StageHandler.distTraveled, ScoreHandler.currentScore, ScoreHandler.coinsCollectedCount));
+		Transform camera = Camera.main.transform;
+		Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "runner at ({0:0.0}, {1:0.0}, {2:0.0}), {3}, distance {4}m, score {5}, coins {6}; camera at ({7:0.0}, {8:0.0}, {9:0.0}) facing {10:0}",
+			at.x, at.y, at.z, states[PlayerHandler.state], StageHandler.distTraveled, ScoreHandler.currentScore, ScoreHandler.coinsCollectedCount,
+			camera.position.x, camera.position.y, camera.position.z, camera.localEulerAngles.y));
 	}
 }

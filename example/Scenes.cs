@@ -178,7 +178,7 @@ public static class Scenes
 		+ "STOP_GEN@745 START_GEN@760 STOP_GEN@805 START_GEN@820 STOP_GEN@865 START_GEN@880 STOP_GEN@925 START_GEN@940 END_OF_ENV@990";
 
 	/// <summary>The runner, facing down the street, with every object PlayerHandler names.</summary>
-	static Transform Player()
+	public static Transform Player()
 	{
 		GameObject player = Prefab(Box("player", null, StageHandler.PLAYER, Vector3.zero, new Vector3(0.8f, 1.5f, 0.4f)));
 		player.transform.localEulerAngles = new Vector3(0, 180, 0);

@@ -93,13 +93,14 @@ public class RunTests
 		string[] shows = ExampleRun.Shows(output);
 		Assert.Contains("textStatBonusPlaytime: Distance : 457m\ntextStatEnemiesKilled: Zombies : 1 x 25 pts\ntextStatStarsPicked: : 0 x 50 coins\n"
 			+ "textStatCoinsCollected: : +1 coins\ntextStatTotalScore: Total Score : 26 pts", shows[1]);
-		Assert.Contains("coins 1,", shows[1]);
+		Assert.Contains("coins 1, levels: coins 1 stars 1 magnet 1 skate 1, chainsaw 18 shotgun 29", shows[1]);
 		Assert.Equal(0, Runner(shows[2]).score);
 		Assert.Equal("LIVE", Runner(shows[2]).state);
 		Assert.Contains("screen: GAMEOVER", shows[3]);
 		Assert.Contains("coins 1,", shows[3]);
 		Assert.Matches(@"screen: MAIN\n(.*\n)*\[audio\] ASMusic plays", shows[3]);
 		Assert.Contains("availableCoins=1", File.ReadAllLines(prefs));
+		Assert.Contains("shotgunCount=29", File.ReadAllLines(prefs));
 		Assert.Contains("coins 1,", ExampleRun.Run("wait 6\nshow\n", prefs));
 	}
 
@@ -116,10 +117,14 @@ public class RunTests
 		Assert.Matches(@"screen: PAUSE\n(.*\n)*screen: MAIN", shows[3]);
 	}
 
+	/// <summary>The skate after a helmet death also shows what the skate does against what kills a runner without it.</summary>
 	[Fact]
-	public void ARunnerOnTheSkateSurvivesWhatKillsOneWithout()
+	public void AHelmetTakenInTimeRecreatesTheRunnerOnTheSkateAfterItsFirstDeath()
 	{
-		string output = Run(ToRun + "wait 2\ntap buttonLifeUpInGameRenderer\nwait 40\nshow\n");
-		Assert.Matches(@"obstacle_hit\n\[sound\] Audio/SFX/player_invincibility\n\[sound\] Audio/SFX/zombie_smash\n(.*\n)*.*obstacle_hit\n(.*\n)*screen: GAMEOVER", output);
+		string prefs = ExampleRun.Prefs("howToOn=0");
+		string output = ExampleRun.Run(ToRun + "wait 2\ntap buttonLifeUpInGameRenderer\nwait 1\nshow\nwait 39\nshow\n", prefs);
+		Assert.Contains("helmets 2,", ExampleRun.Shows(output)[1]);
+		Assert.Matches(@"obstacle_hit\n\[sound\] Audio/SFX/player_invincibility\n\[sound\] Audio/SFX/zombie_smash\n(.*\n)*.*player_crash\n(.*\n)*.*obstacle_hit\n(.*\n)*screen: GAMEOVER", output);
+		Assert.Contains("lifeCount=2", File.ReadAllLines(prefs));
 	}
 }
