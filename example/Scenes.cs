@@ -64,7 +64,7 @@ public static class Scenes
 
 		LoopHandler loop = Object("loopHandler", null).AddComponent<LoopHandler>();
 		loop.howToManagerScript = HowTo(ui);
-		loop.stageScript = Stage(ui);
+		loop.stageScript = Stage();
 		GameObject frame = Object("gPlusFrame", ui);
 		frame.AddComponent<MeshRenderer>();
 		frame.SetActive(false);
@@ -103,13 +103,13 @@ public static class Scenes
 			MeshRenderer element = Object(name, howTo.howToTransformList[i <= 8 ? i : 0]).AddComponent<MeshRenderer>();
 			if (i >= 9 && i <= 12) element.gameObject.AddComponent<ArrowHandler>().slideDir = i % 2;
 			if (i == 13) Fill(element.gameObject.AddComponent<FingerHandler>(), element.transform.parent, null);
-			typeof(HowToPlayManager).GetField(name).SetValue(howTo, element);
+			Set(howTo, name, element);
 		}
 		return howTo;
 	}
 
 	/// <summary>The stage: the runner, the generator with its prefabs, the level table, the score and the street.</summary>
-	static StageHandler Stage(Transform ui)
+	static StageHandler Stage()
 	{
 		StageHandler stage = Object("stageHandler", null).AddComponent<StageHandler>();
 		stage.playerPrefab = Player();
