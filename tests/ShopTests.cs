@@ -7,12 +7,15 @@ public class ShopTests
 	const string ToItems = ToStage + "tap buttonShopRenderer\nwait 2\n";
 
 	[Fact]
-	public void TheStageScreenShowsTheCoinsAndTellsWhatFreeCoinsAndRemoveAdsNeed()
+	public void TheStageScreenShowsTheCoinsPaysForAWatchedVideoAndTellsWhatRemoveAdsNeeds()
 	{
+		string prefs = ExampleRun.Prefs("availableCoins=100");
 		string output = ExampleRun.Run(ToStage + "show\ntap buttonFreeCoinsRenderer\nwait 1\nalert Ok\ntap buttonRemoveAdsRenderer\nwait 1\nalert Ok\n"
-			+ "tap buttonShopRenderer\nwait 2\nkey escape\nwait 2\nkey escape\nwait 2\n", ExampleRun.Prefs("availableCoins=100"));
+			+ "tap buttonShopRenderer\nwait 2\nkey escape\nwait 2\nkey escape\nwait 2\n", prefs);
+		int reward = ChartboostAndroid.REWARDED_VIDEO_COINS;
 		Assert.Contains("textCoinsAvailable01: 100", output);
-		Assert.Contains("[alert] Video Unavailable", output);
+		Assert.Contains("[ads] chartboost show rewarded video Default\n[alert] New Reward: | You earned " + reward + " Coins!! | Ok", output);
+		Assert.Contains("availableCoins=" + (100 + reward), File.ReadAllLines(prefs));
 		Assert.Contains("[alert] Remove All Ads | Earn 40000 coins", output);
 		Assert.Contains("screen: SHOP_ITEMS\nscreen: STAGE", output.Replace("[sound] Audio/SFX/ui_button_pressed\n", ""));
 		Assert.EndsWith("screen: MAIN\n[alert] review asked\n[ads] chartboost cache more apps Default\n[play games] silent sign-in skipped\n[app] quit\n", output.Replace("[ads] admob interstitial requested\n[ads] chartboost cache interstitial Default\n", ""));
