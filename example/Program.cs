@@ -90,10 +90,8 @@ public static class Program
 			return;
 		}
 		Vector2 point = Camera.main.WorldToScreenPoint(target.transform.position);
-		Input.touches = new[] { new Touch { fingerId = 0, position = point, phase = TouchPhase.Began } };
-		Frames(1);
-		Input.touches = new[] { new Touch { fingerId = 0, position = point, phase = TouchPhase.Ended } };
-		Frames(1);
+		Finger(point, TouchPhase.Began);
+		Finger(point, TouchPhase.Ended);
 	}
 
 	/// <summary>A finger stroke of 120 pixels from the middle of the screen: down, moved, up.</summary>
@@ -105,11 +103,15 @@ public static class Program
 		else if (direction == "up") to.y += 120;
 		else if (direction == "down") to.y -= 120;
 		else Console.WriteLine("swipe: left, right, up or down");
-		Input.touches = new[] { new Touch { fingerId = 0, position = from, phase = TouchPhase.Began } };
-		Frames(1);
-		Input.touches = new[] { new Touch { fingerId = 0, position = to, phase = TouchPhase.Moved } };
-		Frames(1);
-		Input.touches = new[] { new Touch { fingerId = 0, position = to, phase = TouchPhase.Ended } };
+		Finger(from, TouchPhase.Began);
+		Finger(to, TouchPhase.Moved);
+		Finger(to, TouchPhase.Ended);
+	}
+
+	/// <summary>One frame with the finger at that screen point, in that phase.</summary>
+	static void Finger(Vector2 position, TouchPhase phase)
+	{
+		Input.touches = new[] { new Touch { fingerId = 0, position = position, phase = phase } };
 		Frames(1);
 	}
 

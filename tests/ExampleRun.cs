@@ -21,6 +21,8 @@ static class ExampleRun
 
 	/// <summary>From the start to the main menu, skipping the sign-in.</summary>
 	public const string ToMain = "wait 9\nkey escape\nwait 3\n";
+	public const string ToStage = ToMain + "tap buttonStartRenderer\nwait 2\n";
+	public const string ToRun = ToStage + "tap buttonRunRenderer\n";
 
 	/// <summary>A prefs file holding the given lines.</summary>
 	public static string Prefs(params string[] lines)

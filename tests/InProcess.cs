@@ -23,6 +23,17 @@ static class InProcess
 		for (int i = 0; i < count; i++) Engine.Frame(1f / 30f);
 	}
 
+	/// <summary>The main camera at position, looking down the street as the game's camera does.</summary>
+	public static Transform Camera(Vector3 position)
+	{
+		GameObject eye = new GameObject("Camera");
+		eye.tag = "MainCamera";
+		eye.AddComponent<UnityEngine.Camera>();
+		eye.transform.position = position;
+		eye.transform.localEulerAngles = new Vector3(20, 180, 0);
+		return eye.transform;
+	}
+
 	public static TextMesh Text(string name)
 	{
 		GameObject go = new GameObject(name);

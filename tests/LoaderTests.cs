@@ -6,7 +6,7 @@ public class LoaderTests
 	public void TheLoaderShowsItsTextThenLoadsTheGameAndDropsIt()
 	{
 		string output = ExampleRun.Run("show\nwait 2\nshow\nwait 3\nshow\n");
-		string[] shows = output.Split("--- show");
+		string[] shows = ExampleRun.Shows(output);
 		Assert.Equal(4, shows.Length);
 		Assert.Contains("loadingTextMesh: Loading...", shows[1]);
 		Assert.Contains("timerTextMesh:", shows[1]);

@@ -47,8 +47,8 @@ public class MenuTests
 		Assert.Contains("buttonHowToOffRenderer buttonMusicOffRenderer buttonSoundOffRenderer", shows[1]);
 		Assert.Contains("how-to 0 music 0 sound 0", shows[1]);
 		string second = ExampleRun.Run(toOptions + "show\ntap buttonClearDataRenderer\nwait 1\nalert Clear\nwait 1\nshow\nkey escape\nwait 3\n", prefs);
-		Assert.DoesNotContain("[audio] ASMusic plays", ExampleRun.Shows(second)[0]);
 		shows = ExampleRun.Shows(second);
+		Assert.DoesNotContain("[audio] ASMusic plays", shows[0]);
 		Assert.Contains("how-to 0 music 0 sound 0", shows[1]);
 		Assert.Contains("[alert] Clear Data", shows[1]);
 		Assert.Contains("coins 777, levels: coins 3", shows[2]);

@@ -15,7 +15,7 @@ public class PaidPurchaseTests
 		try
 		{
 			Program.Start(prefs);
-			foreach (string line in (ExampleRun.ToMain + "tap buttonStartRenderer\nwait 2\ntap buttonShopRenderer\nwait 2\ntap buttonBuyCoinsRenderer\nwait 2\n").Split('\n')) Program.Command(line);
+			foreach (string line in (ExampleRun.ToStage + "tap buttonShopRenderer\nwait 2\ntap buttonBuyCoinsRenderer\nwait 2\n").Split('\n')) Program.Command(line);
 			GoogleIAB.MarkPaid("zafterme_buy.coins.03");
 			foreach (string line in "tap buttonCoinsPurchase03Renderer\nwait 1\nalert Ok\nwait 1\ntap buttonCoinsPurchase03Renderer\nwait 1\n".Split('\n')) Program.Command(line);
 		}

@@ -7,8 +7,6 @@ using Xunit;
 /// <summary>Runs on the example's street. The engine stand-in's Random is seeded, so a script always plays the same run.</summary>
 public class RunTests
 {
-	const string ToRun = ExampleRun.ToMain + "tap buttonStartRenderer\nwait 2\ntap buttonRunRenderer\n";
-
 	static string Run(string commands, params string[] prefs)
 	{
 		return ExampleRun.Run(commands, ExampleRun.Prefs(prefs.Length == 0 ? new[] { "howToOn=0" } : prefs));
@@ -26,7 +24,7 @@ public class RunTests
 	[Fact]
 	public void RunStartsTheMusicTheScoreAndASixSecondHelmetOffer()
 	{
-		string[] shows = ExampleRun.Shows(Run(ToRun + "wait 0.5\nshow\nwait 2\nshow\nwait 6\nshow\n"));
+		string[] shows = ExampleRun.Shows(Run(ExampleRun.ToRun + "wait 0.5\nshow\nwait 2\nshow\nwait 6\nshow\n"));
 		Assert.Contains("textLoading: Loading...", shows[1]);
 		Assert.Contains("[audio] ASMusic stops", shows[1]);
 		Assert.Matches(@"screen: PLAY\n(.*\n)*\[audio\] ASMusic plays", shows[1]);
@@ -39,7 +37,7 @@ public class RunTests
 	[Fact]
 	public void SwipesMoveTheRunnerToTheNextLaneAndMakeItJumpAndSlide()
 	{
-		string[] shows = ExampleRun.Shows(Run(ToRun + "wait 2\nswipe left\nwait 0.5\nshow\nswipe right\nwait 0.2\nswipe right\nwait 0.5\nshow\n"
+		string[] shows = ExampleRun.Shows(Run(ExampleRun.ToRun + "wait 2\nswipe left\nwait 0.5\nshow\nswipe right\nwait 0.2\nswipe right\nwait 0.5\nshow\n"
 			+ "swipe up\nwait 0.3\nshow\nwait 1\nswipe down\nwait 0.3\nshow\n"));
 		Assert.Equal(2.8f, Runner(shows[1]).x);
 		Assert.Equal(-2.8f, Runner(shows[2]).x);
@@ -53,7 +51,7 @@ public class RunTests
 	[Fact]
 	public void AReversedSwipeReturnsToTheLaneAndAJumpDuringASlideTakesOver()
 	{
-		string[] shows = ExampleRun.Shows(Run(ToRun + "wait 2\nswipe left\nswipe right\nwait 1\nshow\nswipe down\nwait 0.1\nswipe up\nwait 0.3\nshow\n"));
+		string[] shows = ExampleRun.Shows(Run(ExampleRun.ToRun + "wait 2\nswipe left\nswipe right\nwait 1\nshow\nswipe down\nwait 0.1\nswipe up\nwait 0.3\nshow\n"));
 		Assert.Equal(0f, Runner(shows[1]).x);
 		Assert.Matches(@"player_dash\n(.*\n)*\[sound\] Audio/SFX/player_jump", shows[1]);
 		Assert.True(Runner(shows[2]).y > 1);
@@ -79,7 +77,7 @@ public class RunTests
 	[Fact]
 	public void RunningIntoAnObstacleKillsTheRunnerAndEndsTheRun()
 	{
-		string output = Run(ToRun + "wait 40\nshow\n");
+		string output = Run(ExampleRun.ToRun + "wait 40\nshow\n");
 		Assert.Matches(@"\[sound\] Audio/SFX/obstacle_hit\n(.*\n)*screen: GAMEOVER", output);
 		Assert.Equal("DEAD", Runner(ExampleRun.Shows(output)[1]).state);
 	}
@@ -88,7 +86,7 @@ public class RunTests
 	public void GameOverShowsTheStatsAddsTheCoinsOnceAndOffersRetryAndTheMenu()
 	{
 		string prefs = ExampleRun.Prefs("howToOn=0");
-		string output = ExampleRun.Run(ToRun + "wait 2.5\ntap buttonShotgunInGameRenderer\nwait 45\nshow\ntap buttonRetryRenderer\nwait 4\nshow\n"
+		string output = ExampleRun.Run(ExampleRun.ToRun + "wait 2.5\ntap buttonShotgunInGameRenderer\nwait 45\nshow\ntap buttonRetryRenderer\nwait 4\nshow\n"
 			+ "wait 45\nshow\ntap buttonMenu02Renderer\nwait 4\nshow\n", prefs);
 		string[] shows = ExampleRun.Shows(output);
 		Assert.Contains("textStatBonusPlaytime: Distance : 457m\ntextStatEnemiesKilled: Zombies : 1 x 25 pts\ntextStatStarsPicked: : 0 x 50 coins\n"
@@ -107,7 +105,7 @@ public class RunTests
 	[Fact]
 	public void PauseFreezesTheRunUntilResumeAndItsMenuLeavesTheRun()
 	{
-		string[] shows = ExampleRun.Shows(Run(ToRun + "wait 3\ntap buttonPauseRenderer\nwait 1\nshow\nwait 2\nshow\ntap buttonResume01Renderer\nwait 2\nshow\n"
+		string[] shows = ExampleRun.Shows(Run(ExampleRun.ToRun + "wait 3\ntap buttonPauseRenderer\nwait 1\nshow\nwait 2\nshow\ntap buttonResume01Renderer\nwait 2\nshow\n"
 			+ "key escape\nwait 1\ntap buttonMenu01Renderer\nwait 3\nshow\n"));
 		Assert.Contains("screen: PAUSE", shows[0]);
 		Assert.Contains("[audio] ASMusic pauses", shows[0]);
@@ -122,7 +120,7 @@ public class RunTests
 	public void AHelmetTakenInTimeRecreatesTheRunnerOnTheSkateAfterItsFirstDeath()
 	{
 		string prefs = ExampleRun.Prefs("howToOn=0");
-		string output = ExampleRun.Run(ToRun + "wait 2\ntap buttonLifeUpInGameRenderer\nwait 1\nshow\nwait 39\nshow\n", prefs);
+		string output = ExampleRun.Run(ExampleRun.ToRun + "wait 2\ntap buttonLifeUpInGameRenderer\nwait 1\nshow\nwait 39\nshow\n", prefs);
 		Assert.Contains("helmets 2,", ExampleRun.Shows(output)[1]);
 		Assert.Matches(@"obstacle_hit\n\[sound\] Audio/SFX/player_invincibility\n\[sound\] Audio/SFX/zombie_smash\n(.*\n)*.*player_crash\n(.*\n)*.*obstacle_hit\n(.*\n)*screen: GAMEOVER", output);
 		Assert.Contains("lifeCount=2", File.ReadAllLines(prefs));

@@ -3,14 +3,13 @@ using Xunit;
 
 public class ShopTests
 {
-	const string ToStage = ExampleRun.ToMain + "tap buttonStartRenderer\nwait 2\n";
-	const string ToItems = ToStage + "tap buttonShopRenderer\nwait 2\n";
+	const string ToItems = ExampleRun.ToStage + "tap buttonShopRenderer\nwait 2\n";
 
 	[Fact]
 	public void TheStageScreenShowsTheCoinsPaysForAWatchedVideoAndTellsWhatRemoveAdsNeeds()
 	{
 		string prefs = ExampleRun.Prefs("availableCoins=100");
-		string output = ExampleRun.Run(ToStage + "show\ntap buttonFreeCoinsRenderer\nwait 1\nalert Ok\ntap buttonRemoveAdsRenderer\nwait 1\nalert Ok\n"
+		string output = ExampleRun.Run(ExampleRun.ToStage + "show\ntap buttonFreeCoinsRenderer\nwait 1\nalert Ok\ntap buttonRemoveAdsRenderer\nwait 1\nalert Ok\n"
 			+ "tap buttonShopRenderer\nwait 2\nkey escape\nwait 2\nkey escape\nwait 2\n", prefs);
 		int reward = ChartboostAndroid.REWARDED_VIDEO_COINS;
 		Assert.Contains("textCoinsAvailable01: 100", output);
@@ -25,13 +24,13 @@ public class ShopTests
 	public void RemovingTheAdsSpendsFortyThousandCoinsForGood()
 	{
 		string prefs = ExampleRun.Prefs("availableCoins=45000");
-		string output = ExampleRun.Run(ToStage + "tap buttonRemoveAdsRenderer\nwait 1\nalert Remove Now!\nwait 1\nshow\n", prefs);
+		string output = ExampleRun.Run(ExampleRun.ToStage + "tap buttonRemoveAdsRenderer\nwait 1\nalert Remove Now!\nwait 1\nshow\n", prefs);
 		string[] shows = ExampleRun.Shows(output);
 		Assert.Contains("[alert] Remove All Ads | You can remove all Ads from the game! | Remove Now! | Cancel", shows[0]);
 		Assert.Contains("coins 5000,", shows[1]);
 		Assert.Contains("ads removed", shows[1]);
 		Assert.DoesNotContain("buttonRemoveAdsRenderer", shows[1]);
-		string again = ExampleRun.Run(ToStage + "show\n", prefs);
+		string again = ExampleRun.Run(ExampleRun.ToStage + "show\n", prefs);
 		Assert.Contains("ads removed", again);
 		Assert.DoesNotContain("buttonRemoveAdsRenderer", again);
 		Assert.DoesNotContain("admob", again);

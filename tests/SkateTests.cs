@@ -10,11 +10,7 @@ public class SkateTests
 		Transform prefab = null;
 		InProcess.Load(() =>
 		{
-			GameObject eye = new GameObject("Camera");
-			eye.tag = "MainCamera";
-			eye.AddComponent<Camera>();
-			eye.transform.position = new Vector3(0, 4, 5);
-			eye.transform.localEulerAngles = new Vector3(20, 180, 0);
+			InProcess.Camera(new Vector3(0, 4, 5));
 			prefab = Scenes.Player();
 		});
 		LoopHandler.gameInPause = false;

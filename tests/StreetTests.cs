@@ -5,8 +5,6 @@ using Xunit;
 /// <summary>The run's extras on the example's street: items, the crossing, the gallery and the how-to panels.</summary>
 public class StreetTests
 {
-	const string ToRun = ExampleRun.ToMain + "tap buttonStartRenderer\nwait 2\ntap buttonRunRenderer\n";
-
 	static string Run(string commands, params string[] prefs) { return ExampleRun.Run(commands, ExampleRun.Prefs(prefs)); }
 
 	static string Runner(string show) { return Regex.Match(show, "runner at .*").Value; }
@@ -19,7 +17,7 @@ public class StreetTests
 		Assert.Contains("textInvincibilityCount: x 7 sec", skate);
 		Assert.Contains("[sound] Audio/SFX/ui_button_special_pressed\n[sound] Audio/SFX/player_invincibility", skate);
 		string prefs = ExampleRun.Prefs("howToOn=0", "shotgunCount=0");
-		string[] shows = ExampleRun.Shows(ExampleRun.Run(ToRun + "wait 2.5\ntap buttonChainsawInGameRenderer\nwait 0.3\nshow\nwait 28.2\nshow\nwait 30\n", prefs));
+		string[] shows = ExampleRun.Shows(ExampleRun.Run(ExampleRun.ToRun + "wait 2.5\ntap buttonChainsawInGameRenderer\nwait 0.3\nshow\nwait 28.2\nshow\nwait 30\n", prefs));
 		Assert.Contains("textShootLeft: [ 3 ]", shows[1]);
 		Assert.Contains("[sound] Audio/SFX/zombie_smash", shows[1]);
 		Assert.Contains("textZombieMsg: Zombie smashed!\ntextZombieCount: x 1\ntextShootLeft: [ 2 ]", shows[2]);
@@ -30,9 +28,9 @@ public class StreetTests
 	[Fact]
 	public void AtTheCrossingASideLaneTurnsThatWayWithTheCameraAndTheCentreGoesStraight()
 	{
-		string left = Runner(ExampleRun.Shows(Run(ToRun + "wait 19.5\nswipe left\nwait 4.5\nshow\n", "howToOn=0"))[1]);
-		string right = Runner(ExampleRun.Shows(Run(ToRun + "wait 19.5\nswipe right\nwait 4.5\nshow\n", "howToOn=0"))[1]);
-		string straight = Runner(ExampleRun.Shows(Run(ToRun + "wait 24.5\nshow\n", "howToOn=0"))[1]);
+		string left = Runner(ExampleRun.Shows(Run(ExampleRun.ToRun + "wait 19.5\nswipe left\nwait 4.5\nshow\n", "howToOn=0"))[1]);
+		string right = Runner(ExampleRun.Shows(Run(ExampleRun.ToRun + "wait 19.5\nswipe right\nwait 4.5\nshow\n", "howToOn=0"))[1]);
+		string straight = Runner(ExampleRun.Shows(Run(ExampleRun.ToRun + "wait 24.5\nshow\n", "howToOn=0"))[1]);
 		Assert.Matches(@"runner at \(4\d\.\d, 0\.0, -30\d\.\d\), LIVE.* facing 90$", left);
 		Assert.Matches(@"runner at \(-4\d\.\d, 0\.0, -30\d\.\d\), LIVE.* facing 270$", right);
 		Assert.Matches(@"runner at \(-?0\.0, 0\.0, -3[4-9]\d\.\d\), LIVE.* facing 180$", straight);
@@ -41,7 +39,7 @@ public class StreetTests
 	[Fact]
 	public void BeforeTheGalleryTheRunnerIsPulledToTheCentreThenRunsDownIntoItAndClimbsOut()
 	{
-		string[] shows = ExampleRun.Shows(Run(ToRun + "wait 3\nswipe left\nwait 1\nshow\nwait 6.5\nshow\nwait 5\nshow\nwait 6\nshow\n", "howToOn=0"));
+		string[] shows = ExampleRun.Shows(Run(ExampleRun.ToRun + "wait 3\nswipe left\nwait 1\nshow\nwait 6.5\nshow\nwait 5\nshow\nwait 6\nshow\n", "howToOn=0"));
 		Assert.StartsWith("runner at (2.8, 0.0,", Runner(shows[1]));
 		Assert.StartsWith("runner at (0.0, 0.0,", Runner(shows[2]));
 		Assert.Matches(@"runner at \(-?0\.0, -8\.9, .*camera at \(0\.0, -4\.9,", Runner(shows[3]));
@@ -54,7 +52,7 @@ public class StreetTests
 		string prefs = ExampleRun.NewPrefs();
 		string resumes = "";
 		for (int i = 0; i < 9; i++) resumes += "show\ntap buttonResume02Renderer\nwait 1\n";
-		string[] shows = ExampleRun.Shows(ExampleRun.Run(ToRun + "wait 3\n" + resumes + "show\n", prefs));
+		string[] shows = ExampleRun.Shows(ExampleRun.Run(ExampleRun.ToRun + "wait 3\n" + resumes + "show\n", prefs));
 		for (int i = 0; i < 9; i++)
 		{
 			Assert.Contains("how-to panel: " + i + "\n", shows[i + 1]);
@@ -63,8 +61,8 @@ public class StreetTests
 		Assert.DoesNotContain("how-to panel", shows[10]);
 		Assert.Contains("how-to 0", shows[10]);
 		Assert.Contains("howToOn=0", File.ReadAllLines(prefs));
-		Assert.DoesNotContain("how-to panel", ExampleRun.Run(ToRun + "wait 3\nshow\n", prefs));
-		string optionsOff = ExampleRun.Run(ExampleRun.ToMain + "tap buttonCreditsRenderer\nwait 2\ntap buttonHowToOnRenderer\nwait 1\nkey escape\nwait 3\n" + ToRun.Substring(ExampleRun.ToMain.Length) + "wait 3\nshow\n");
+		Assert.DoesNotContain("how-to panel", ExampleRun.Run(ExampleRun.ToRun + "wait 3\nshow\n", prefs));
+		string optionsOff = ExampleRun.Run(ExampleRun.ToMain + "tap buttonCreditsRenderer\nwait 2\ntap buttonHowToOnRenderer\nwait 1\nkey escape\nwait 3\n" + ExampleRun.ToRun.Substring(ExampleRun.ToMain.Length) + "wait 3\nshow\n");
 		Assert.Contains("runner at", optionsOff);
 		Assert.DoesNotContain("how-to panel", optionsOff);
 	}

@@ -10,12 +10,7 @@ public class VisibilityTests
 		Transform camera = null;
 		InProcess.Load(() =>
 		{
-			GameObject eye = new GameObject("Camera");
-			eye.tag = "MainCamera";
-			eye.AddComponent<Camera>();
-			camera = eye.transform;
-			camera.localEulerAngles = new Vector3(20, 180, 0);
-			camera.position = new Vector3(0, 4, 5);
+			camera = InProcess.Camera(new Vector3(0, 4, 5));
 			GameObject body = new GameObject("coin");
 			body.transform.parent = new GameObject("coinRoot").transform;
 			body.AddComponent<MeshRenderer>();

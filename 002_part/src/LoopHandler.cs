@@ -3570,7 +3570,6 @@ public class LoopHandler : MonoBehaviour
     void RemoveAds() {
         adsRemoved = true;
         PlayerPrefs.SetInt("zafterme_content_1_no.ads", 1);
-        PlayerPrefs.Save();
         StartCoroutine(ShowBannerAd(false, 0f));
         buttonRemoveAdsRenderer.gameObject.SetActive(false);
     }

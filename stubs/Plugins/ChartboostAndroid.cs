@@ -3,12 +3,13 @@
 // is ready on the frame after it is cached; showing it uses it up and, on a later frame, reports it
 // watched to the end with the network's REWARDED_VIDEO_COINS. Calls print as `[ads] ...`.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class ChartboostAndroid
 {
 	public const int REWARDED_VIDEO_COINS = 25;
-	static readonly System.Collections.Generic.HashSet<string> cachedRewardedVideos = new System.Collections.Generic.HashSet<string>();
+	static readonly HashSet<string> cachedRewardedVideos = new HashSet<string>();
 
 	public static void setImpressionsUseActivities(bool useActivities) { Console.WriteLine("[ads] chartboost impressions use activities"); }
 
@@ -18,11 +19,7 @@ public static class ChartboostAndroid
 
 	public static void cacheInterstitial(string location) { Cache("interstitial", location, ChartboostAndroidManager.didFailToCacheInterstitial); }
 	public static void cacheMoreApps(string location) { Cache("more apps", location, ChartboostAndroidManager.didFailToCacheMoreApps); }
-	public static void cacheRewardedVideo(string location)
-	{
-		Console.WriteLine("[ads] chartboost cache rewarded video " + location);
-		Engine.later.Add(() => cachedRewardedVideos.Add(location));
-	}
+	public static void cacheRewardedVideo(string location) { Cache("rewarded video", location, l => cachedRewardedVideos.Add(l)); }
 
 	public static void showInterstitial(string location) { Console.WriteLine("[ads] chartboost show interstitial " + location); }
 	public static void showMoreApps(string location) { Console.WriteLine("[ads] chartboost show more apps " + location); }
@@ -33,10 +30,11 @@ public static class ChartboostAndroid
 		Engine.later.Add(() => ChartboostAndroidManager.didCompleteRewardedVideo(REWARDED_VIDEO_COINS));
 	}
 
-	static void Cache(string kind, string location, Action<string> failed)
+	/// <summary>Prints the cache call and gives the network's answer for the location on the next frame.</summary>
+	static void Cache(string kind, string location, Action<string> answer)
 	{
 		Console.WriteLine("[ads] chartboost cache " + kind + " " + location);
-		Engine.later.Add(() => failed(location));
+		Engine.later.Add(() => answer(location));
 	}
 }
 

@@ -34,7 +34,7 @@ public static class GoogleIAB
 		Console.WriteLine("[billing] query inventory: " + string.Join(", ", skus));
 		List<GooglePurchase> purchases = new List<GooglePurchase>();
 		foreach (string sku in skus)
-			if (owned.Contains(sku)) purchases.Add(new GooglePurchase { productId = sku, purchaseState = GooglePurchase.GooglePurchaseState.Purchased });
+			if (owned.Contains(sku)) purchases.Add(Purchased(sku));
 		Engine.later.Add(() => GoogleIABManager.queryInventorySucceeded(purchases, new List<GoogleSkuInfo>()));
 	}
 
@@ -44,7 +44,7 @@ public static class GoogleIAB
 		if (paid.Remove(sku))
 		{
 			owned.Add(sku);
-			Engine.later.Add(() => GoogleIABManager.purchaseSucceeded(new GooglePurchase { productId = sku, purchaseState = GooglePurchase.GooglePurchaseState.Purchased }));
+			Engine.later.Add(() => GoogleIABManager.purchaseSucceeded(Purchased(sku)));
 		}
 		else Engine.later.Add(() => GoogleIABManager.purchaseFailed("not paid"));
 	}
@@ -52,9 +52,11 @@ public static class GoogleIAB
 	public static void consumeProduct(string sku)
 	{
 		Console.WriteLine("[billing] consume " + sku);
-		if (owned.Remove(sku)) Engine.later.Add(() => GoogleIABManager.consumePurchaseSucceeded(new GooglePurchase { productId = sku, purchaseState = GooglePurchase.GooglePurchaseState.Purchased }));
+		if (owned.Remove(sku)) Engine.later.Add(() => GoogleIABManager.consumePurchaseSucceeded(Purchased(sku)));
 		else Engine.later.Add(() => GoogleIABManager.consumePurchaseFailed("not owned"));
 	}
+
+	static GooglePurchase Purchased(string sku) { return new GooglePurchase { productId = sku, purchaseState = GooglePurchase.GooglePurchaseState.Purchased }; }
 }
 
 public static class GoogleIABManager
