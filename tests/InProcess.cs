@@ -34,6 +34,20 @@ static class InProcess
 		return eye.transform;
 	}
 
+	/// <summary>A scene with the main camera and the runner's prefab, the game running with the sound off.</summary>
+	public static Transform RunnerPrefab()
+	{
+		Transform prefab = null;
+		Load(() =>
+		{
+			Camera(new Vector3(0, 4, 5));
+			prefab = Scenes.Player();
+		});
+		LoopHandler.gameInPause = false;
+		LoopHandler.enableSound = 0;
+		return prefab;
+	}
+
 	public static TextMesh Text(string name)
 	{
 		GameObject go = new GameObject(name);

@@ -7,14 +7,7 @@ public class SkateTests
 	[Fact]
 	public void TheSkateShieldsFromVehiclesOnlyForItsFirstTwoSeconds()
 	{
-		Transform prefab = null;
-		InProcess.Load(() =>
-		{
-			InProcess.Camera(new Vector3(0, 4, 5));
-			prefab = Scenes.Player();
-		});
-		LoopHandler.gameInPause = false;
-		LoopHandler.enableSound = 0;
+		Transform prefab = InProcess.RunnerPrefab();
 		LoopHandler.invincibilityDurationLevel = 6;
 		StageHandler.playerRecreated = true;
 		Transform runner = (Transform)Object.Instantiate(prefab, prefab.position, prefab.rotation);

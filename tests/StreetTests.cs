@@ -1,5 +1,6 @@
 using System.IO;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 /// <summary>The run's extras on the example's street: items, the crossing, the gallery and the how-to panels.</summary>
@@ -44,6 +45,32 @@ public class StreetTests
 		Assert.StartsWith("runner at (0.0, 0.0,", Runner(shows[2]));
 		Assert.Matches(@"runner at \(-?0\.0, -8\.9, .*camera at \(0\.0, -4\.9,", Runner(shows[3]));
 		Assert.Matches(@"runner at \(-?0\.0, 0\.0, .*camera at \(0\.0, 4\.0,", Runner(shows[4]));
+	}
+
+	/// <summary>A gallery trigger short enough that the runner, set back on entering, leaves it on the next frame.</summary>
+	[Fact]
+	public void ASlideThatReachesAGalleryTriggerRunsToItsEndAndTheRunnerStandsAgain()
+	{
+		Transform prefab = InProcess.RunnerPrefab();
+		StageHandler.playerRecreated = false;
+		Transform runner = (Transform)Object.Instantiate(prefab, prefab.position, prefab.rotation);
+		BoxCollider hitbox = ((PlayerHandler)runner.GetComponent(typeof(PlayerHandler))).playerBoxCollider;
+		InProcess.Frames(30);
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
+		{
+			Input.touches = new[] { new Touch { fingerId = 0, position = new Vector2(400, phase == TouchPhase.Began ? 240 : 120), phase = phase } };
+			InProcess.Frames(1);
+		}
+		Input.touches = new Touch[0];
+		Assert.Equal(0.4f, hitbox.size.y);
+		GameObject gallery = new GameObject("GALLERY");
+		gallery.layer = StageHandler.GALLERY;
+		BoxCollider box = gallery.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(12, 14, 2);
+		gallery.transform.position = runner.position;
+		InProcess.Frames(60);
+		Assert.Equal(1.5f, hitbox.size.y);
 	}
 
 	[Fact]

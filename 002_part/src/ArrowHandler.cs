@@ -88,10 +88,6 @@ public class ArrowHandler : MonoBehaviour
 		}
 	}
 	
-	/// <summary>
-	/// Clear sets world position from eXPos, which was read as a local x in Awake, so the two only
-	/// agree when the parent sits at the origin.
-	/// </summary>
 	public virtual void Clear()
 	{
 		this.enabled = false;
@@ -100,12 +96,12 @@ public class ArrowHandler : MonoBehaviour
 		if(slideDir == 0)
 		{
 			tmpPos = eXPos - 0.25f;
-			eTransform.position = new Vector3( tmpPos, eTransform.position.y, eTransform.position.z );
+			eTransform.localPosition = new Vector3( tmpPos, eTransform.localPosition.y, eTransform.localPosition.z );
 		}
 		else
 		{
 			tmpPos = eXPos + 0.25f;
-			eTransform.position = new Vector3( tmpPos, eTransform.position.y, eTransform.position.z );
+			eTransform.localPosition = new Vector3( tmpPos, eTransform.localPosition.y, eTransform.localPosition.z );
 		}
 	}
 	

@@ -89,9 +89,8 @@ public class BounceEffect : MonoBehaviour
 			if ( cosVal < 0 ) {
 				cosVal = -cosVal;
 			}
-			cosVal += defaultScale.x;
-			tmpVec.x = cosVal;
-			tmpVec.y = cosVal;
+			tmpVec.x = cosVal + defaultScale.x;
+			tmpVec.y = cosVal + defaultScale.y;
 			// z keeps the default scale, so the pop only affects x and y.
 			tmpVec.z = defaultScale.z;
 			objectTransform.localScale = tmpVec;

@@ -266,7 +266,9 @@ public class ElementHandler : MonoBehaviour {
 							// At 8 per second, yRotAcc swings from -1 to 1 in a quarter of a
 							// second, so the swerve eases between directions.
 							yRotAcc = Mathf.Clamp(yRotAcc + 8f * deltaTime, -1f, 1f);
-							if (PlayerHandler.currentDir == PlayerHandler.DIR_UP) {
+							// The car keeps the limits of the direction it was spawned facing
+							// (rotVec), even after the player turns.
+							if (rotVec.y == 0) {
 								// Facing up, angles just left of 0 read as about 330 and would
 								// pass the >= 30 test. The <= 90 bound restricts the check to the
 								// right side.
@@ -282,7 +284,7 @@ public class ElementHandler : MonoBehaviour {
 							}
 						} else if (rotState == GO_LEFT) {
 							yRotAcc = Mathf.Clamp(yRotAcc - 8f * deltaTime, -1f, 1f);
-							if (PlayerHandler.currentDir == PlayerHandler.DIR_UP) {
+							if (rotVec.y == 0) {
 								// The mirrored case: angles right of 0 read small and would pass
 								// <= 330, so only 270..360 counts.
 								if (objectTransform.localEulerAngles.y <= leftRotLimit && objectTransform.localEulerAngles.y >= 270f) {

@@ -13,13 +13,13 @@ public class GameUtility : MonoBehaviour {
 
   public static float		ComputeOrientedAngleSlow2(Vector3 v1, Vector3 v2) {
     float angle = Vector3.Angle(v1, v2);
-    return (Mathf.Abs(angle) > 0.001f)? ((Vector3.Cross(v2, v1).z >= 0)? angle: -angle): 0;
+    return (Mathf.Abs(angle) > 0.001f)? ((Vector3.Cross(v1, v2).z >= 0)? angle: -angle): 0;
   }
 
   public static float		ComputeOrientedAngleFast(Vector3 v1, Vector3 v2) {
     // Acos of the dot product gives the true angle only for unit vectors. A dot product beyond ±1
     // gives NaN.
     float angle = (Mathf.Rad2Deg) * Mathf.Acos(Vector3.Dot(v1, v2));
-    return (Mathf.Abs(angle) > 0.001f)? ((Vector3.Cross(v2, v1).z >= 0)? angle: -angle): 0;
+    return (Mathf.Abs(angle) > 0.001f)? ((Vector3.Cross(v1, v2).z >= 0)? angle: -angle): 0;
   }
 }

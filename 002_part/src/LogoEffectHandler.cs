@@ -31,6 +31,8 @@ public class LogoEffectHandler : MonoBehaviour
 	{
 		this.enabled = true;
 		state = 0;
+		t = 0.0f;
+		objectTransform.localScale = defaultScale;
 	}
 	
 	public virtual void Update()
@@ -72,12 +74,9 @@ public class LogoEffectHandler : MonoBehaviour
 			float d = Mathf.Cos(b+c) * (MAX_SCALE * (1-t));
 			// Taking the absolute value keeps the logo at or above its default size.
 			if(d < 0) d = -d;
-			d += defaultScale.x;
 			
-			// x and y both take the size offset from defaultScale.x, so a non-square default scale
-			// becomes square during the bounce.
-			tmpVec.x = d;
-			tmpVec.y = d;
+			tmpVec.x = d + defaultScale.x;
+			tmpVec.y = d + defaultScale.y;
 			tmpVec.z = defaultScale.z;
 			objectTransform.localScale = tmpVec;
 		}

@@ -65,7 +65,9 @@ public class ObjectHandler : MonoBehaviour {
 		
 		if ( this.objectType == TRAFFIC_LIGHT ) {
 			
-			this.animTimer	+= deltaTime;
+			// The timer runs only while the parent is seen, so no backlog builds up off screen.
+			if ( this.parentRenderer.isVisible )
+				this.animTimer	+= deltaTime;
 			
 			if ( this.animTimer >= 0.5f && this.parentRenderer.isVisible ) {
 				
@@ -80,7 +82,8 @@ public class ObjectHandler : MonoBehaviour {
 			}
 		} else if ( this.objectType == FLASHING_LIGHT ) {
 			
-			this.animTimer	+= deltaTime;
+			if ( this.parentRenderer.isVisible )
+				this.animTimer	+= deltaTime;
 			
 			if ( this.animTimer >= this.animTTL && this.parentRenderer.isVisible ) {
 				

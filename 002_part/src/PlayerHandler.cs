@@ -2554,8 +2554,9 @@ public class PlayerHandler : MonoBehaviour {
 	    
     }
     /// <summary>
-    /// Leaving a gallery trigger marks the descent or climb as ready to finish and discards all
-    /// buffered moves.
+    /// Leaving a gallery trigger marks the descent or climb as ready to finish and discards the
+    /// buffered moves. A jump or slide already in slot 0 runs to its end, which restores the
+    /// standing hitbox and the floor state.
     /// </summary>
     public virtual void OnTriggerExit(Collider other){
 	if(state==LIVE) {
@@ -2564,7 +2565,7 @@ public class PlayerHandler : MonoBehaviour {
 		endGallery=true;
 		var i=0;
 		for(i=0;i<rightLeftMoveBuffer.Length;i++) rightLeftMoveBuffer[i]=NONE;
-		for(i=0;i<upDownMoveBuffer.Length;i++) upDownMoveBuffer[i]=NONE;
+		for(i=1;i<upDownMoveBuffer.Length;i++) upDownMoveBuffer[i]=NONE;
 	    }
 	}
     }

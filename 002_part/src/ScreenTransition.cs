@@ -63,9 +63,9 @@ public class ScreenTransition : MonoBehaviour
 			screenTransform.position = new Vector3(acceleration, screenTransform.position.y, screenTransform.position.z);
 			if(screenTransform.position.x >= 1.0f)
 			{
-				// Both directions end in COMPLETE_FADE_IN and pass through DONE for one frame
-				// before Clear, so callers polling state can see completion.
-				state = COMPLETE_FADE_IN;
+				// Both directions pass through DONE for one frame before Clear, so callers
+				// polling state can see completion.
+				state = COMPLETE_FADE_OUT;
 				float tmpPos = 1.0f;
 				screenTransform.position = new Vector3( tmpPos, screenTransform.position.y, screenTransform.position.z);
 			}
