@@ -513,12 +513,12 @@ public class ElementsGenerator : MonoBehaviour
 
 			Vector3 coinGenDir = Vector3.zero;
 
-			// This flag is local and true every frame. It forces startGenPoint to be measured once
+			// This flag is local and true every frame. It forces distToLastGenElement to be measured once
 			// before the zombie block. Later blocks re-measure it only when something was placed
 			// in between.
 			bool startAreaTest = true;
 
-			int startGenPoint = 0;
+			int distToLastGenElement = 0;
 
 			Transform zombiePrefab = null;
 
@@ -528,18 +528,18 @@ public class ElementsGenerator : MonoBehaviour
 
 			BonusHandler[] bonusGenArr = null;
 
-			float distToLastGenElement = 0f;
+			float distToLastZombiePos = 0f;
 
 			// Only the separation along the running axis counts. The last position's running
 			// coordinate is swapped for the generation point's, and the other coordinates cancel.
 			// For example, a last zombie at z 100 and a gen point at z 130 give 30.
 			if ((PlayerHandler.currentDir == PlayerHandler.DIR_UP || PlayerHandler.currentDir == PlayerHandler.DIR_DOWN))
 			{
-				distToLastGenElement = global::UnityEngine.Vector3.Distance(new Vector3(lastZombiePos.x, lastZombiePos.y, genPointTransform.position.z), lastZombiePos);
+				distToLastZombiePos = Vector3.Distance(new Vector3(lastZombiePos.x, lastZombiePos.y, genPointTransform.position.z), lastZombiePos);
 			}
 			else if ((PlayerHandler.currentDir == PlayerHandler.DIR_LEFT || PlayerHandler.currentDir == PlayerHandler.DIR_RIGHT))
 			{
-				distToLastGenElement = global::UnityEngine.Vector3.Distance(new Vector3(genPointTransform.position.x, lastZombiePos.y, lastZombiePos.z), lastZombiePos);
+				distToLastZombiePos = Vector3.Distance(new Vector3(genPointTransform.position.x, lastZombiePos.y, lastZombiePos.z), lastZombiePos);
 			}
 
 			if (startAreaTest)
@@ -550,17 +550,17 @@ public class ElementsGenerator : MonoBehaviour
 				{
 					// The value is truncated to int before the 4-unit spacing test, so 3.9 counts
 					// as 3 and still blocks.
-					startGenPoint = (int)global::UnityEngine.Vector3.Distance(new Vector3(lastGeneratedElementPos.x, lastGeneratedElementPos.y, genPointTransform.position.z), lastGeneratedElementPos);
+					distToLastGenElement = (int)Vector3.Distance(new Vector3(lastGeneratedElementPos.x, lastGeneratedElementPos.y, genPointTransform.position.z), lastGeneratedElementPos);
 				}
 				else if ((PlayerHandler.currentDir == PlayerHandler.DIR_LEFT || PlayerHandler.currentDir == PlayerHandler.DIR_RIGHT))
 				{
-					startGenPoint = (int)global::UnityEngine.Vector3.Distance(new Vector3(genPointTransform.position.x, lastGeneratedElementPos.y, lastGeneratedElementPos.z), lastGeneratedElementPos);
+					distToLastGenElement = (int)Vector3.Distance(new Vector3(genPointTransform.position.x, lastGeneratedElementPos.y, lastGeneratedElementPos.z), lastGeneratedElementPos);
 				}
 			}
 
 			// Zombies need both the level's zombie gap since the last zombie and at least 4 units
 			// since any placed element.
-			if (!(distToLastGenElement < LevelsConfigurator.ZOMBIES_GEN_DIST || startGenPoint < DEFAULT_DIST_BTW_ELEMENTS))
+			if (!(distToLastZombiePos < LevelsConfigurator.ZOMBIES_GEN_DIST || distToLastGenElement < DEFAULT_DIST_BTW_ELEMENTS))
 			{
 				// The roll covers 0..100 inclusive, compared with <=. A ZOMBIE_PROB of 100 always
 				// passes, and a probability of 0 still passes on a roll of 0.
@@ -759,23 +759,21 @@ public class ElementsGenerator : MonoBehaviour
 				}
 			}
 
-			float distToLastZombiePos = 0f;
-
 			float distToLastObstaclePos = 0f;
+
+			float distToLastObstacleDynPos = 0f;
 
 			if ((PlayerHandler.currentDir == PlayerHandler.DIR_UP || PlayerHandler.currentDir == PlayerHandler.DIR_DOWN))
 			{
-				// Despite the names, the first distance is to the last static obstacle and the
-				// second to the last moving obstacle.
-				distToLastZombiePos = global::UnityEngine.Vector3.Distance(new Vector3(lastObstaclePos.x, lastObstaclePos.y, genPointTransform.position.z), lastObstaclePos);
+				distToLastObstaclePos = Vector3.Distance(new Vector3(lastObstaclePos.x, lastObstaclePos.y, genPointTransform.position.z), lastObstaclePos);
 
-				distToLastObstaclePos = global::UnityEngine.Vector3.Distance(new Vector3(lastObstacleDynPos.x, lastObstacleDynPos.y, genPointTransform.position.z), lastObstacleDynPos);
+				distToLastObstacleDynPos = Vector3.Distance(new Vector3(lastObstacleDynPos.x, lastObstacleDynPos.y, genPointTransform.position.z), lastObstacleDynPos);
 			}
 			else if ((PlayerHandler.currentDir == PlayerHandler.DIR_LEFT || PlayerHandler.currentDir == PlayerHandler.DIR_RIGHT))
 			{
-				distToLastZombiePos = global::UnityEngine.Vector3.Distance(new Vector3(genPointTransform.position.x, lastObstaclePos.y, lastObstaclePos.z), lastObstaclePos);
+				distToLastObstaclePos = Vector3.Distance(new Vector3(genPointTransform.position.x, lastObstaclePos.y, lastObstaclePos.z), lastObstaclePos);
 
-				distToLastObstaclePos = global::UnityEngine.Vector3.Distance(new Vector3(genPointTransform.position.x, lastObstacleDynPos.y, lastObstacleDynPos.z), lastObstacleDynPos);
+				distToLastObstacleDynPos = Vector3.Distance(new Vector3(genPointTransform.position.x, lastObstacleDynPos.y, lastObstacleDynPos.z), lastObstacleDynPos);
 			}
 
 			if (startAreaTest)
@@ -784,17 +782,17 @@ public class ElementsGenerator : MonoBehaviour
 
 				if ((PlayerHandler.currentDir == PlayerHandler.DIR_UP || PlayerHandler.currentDir == PlayerHandler.DIR_DOWN))
 				{
-					startGenPoint = (int)global::UnityEngine.Vector3.Distance(new Vector3(lastGeneratedElementPos.x, lastGeneratedElementPos.y, genPointTransform.position.z), lastGeneratedElementPos);
+					distToLastGenElement = (int)Vector3.Distance(new Vector3(lastGeneratedElementPos.x, lastGeneratedElementPos.y, genPointTransform.position.z), lastGeneratedElementPos);
 				}
 				else if ((PlayerHandler.currentDir == PlayerHandler.DIR_LEFT || PlayerHandler.currentDir == PlayerHandler.DIR_RIGHT))
 				{
-					startGenPoint = (int)global::UnityEngine.Vector3.Distance(new Vector3(genPointTransform.position.x, lastGeneratedElementPos.y, lastGeneratedElementPos.z), lastGeneratedElementPos);
+					distToLastGenElement = (int)Vector3.Distance(new Vector3(genPointTransform.position.x, lastGeneratedElementPos.y, lastGeneratedElementPos.z), lastGeneratedElementPos);
 				}
 			}
 
 			// Static obstacles need the level's obstacle gap and at least 4 units since the last
 			// placed element. Each of OBSTACLE_COUNT tries rolls independently.
-			if (!(distToLastZombiePos < LevelsConfigurator.OBSTACLES_GEN_DIST || startGenPoint < DEFAULT_DIST_BTW_ELEMENTS))
+			if (!(distToLastObstaclePos < LevelsConfigurator.OBSTACLES_GEN_DIST || distToLastGenElement < DEFAULT_DIST_BTW_ELEMENTS))
 			{
 				for (int obstacleCount = 0; obstacleCount < LevelsConfigurator.OBSTACLE_COUNT; obstacleCount++)
 				{
@@ -1058,7 +1056,7 @@ public class ElementsGenerator : MonoBehaviour
 
 			// Moving obstacles are skipped while the generation height is below zero. They are
 			// spaced only against the last moving obstacle, not against other placed elements.
-			if (!(distToLastObstaclePos < LevelsConfigurator.OBSTACLES_DYN_GEN_DIST || currentYGenPos < 0))
+			if (!(distToLastObstacleDynPos < LevelsConfigurator.OBSTACLES_DYN_GEN_DIST || currentYGenPos < 0))
 			{
 				// Cumulative bands over 0..100 pick a moving barrel, a car or a van. A roll of 0,
 				// or one above the sum, places nothing.
@@ -1230,25 +1228,25 @@ public class ElementsGenerator : MonoBehaviour
 
 			if ((PlayerHandler.currentDir == PlayerHandler.DIR_UP || PlayerHandler.currentDir == PlayerHandler.DIR_DOWN))
 			{
-				distToLastCoinPos = global::UnityEngine.Vector3.Distance(new Vector3(lastCoinsGenerationPos.x, lastCoinsGenerationPos.y, genPointTransform.position.z), lastCoinsGenerationPos);
+				distToLastCoinPos = Vector3.Distance(new Vector3(lastCoinsGenerationPos.x, lastCoinsGenerationPos.y, genPointTransform.position.z), lastCoinsGenerationPos);
 
 				// This distance is the length of the current run, from its first coin to its
 				// latest one.
-				distToFirstCoinPos = global::UnityEngine.Vector3.Distance(lastCoinPos, firstCoinPos);
+				distToFirstCoinPos = Vector3.Distance(lastCoinPos, firstCoinPos);
 
-				distToCurrentStarPos = global::UnityEngine.Vector3.Distance(new Vector3(lastStarPos.x, lastStarPos.y, genPointTransform.position.z), lastStarPos);
+				distToCurrentStarPos = Vector3.Distance(new Vector3(lastStarPos.x, lastStarPos.y, genPointTransform.position.z), lastStarPos);
 
-				distToCurrentMagnetPos = global::UnityEngine.Vector3.Distance(new Vector3(lastMagnetPos.x, lastMagnetPos.y, genPointTransform.position.z), lastMagnetPos);
+				distToCurrentMagnetPos = Vector3.Distance(new Vector3(lastMagnetPos.x, lastMagnetPos.y, genPointTransform.position.z), lastMagnetPos);
 			}
 			else if ((PlayerHandler.currentDir == PlayerHandler.DIR_LEFT || PlayerHandler.currentDir == PlayerHandler.DIR_RIGHT))
 			{
-				distToLastCoinPos = global::UnityEngine.Vector3.Distance(new Vector3(genPointTransform.position.x, lastCoinsGenerationPos.y, lastCoinsGenerationPos.z), lastCoinsGenerationPos);
+				distToLastCoinPos = Vector3.Distance(new Vector3(genPointTransform.position.x, lastCoinsGenerationPos.y, lastCoinsGenerationPos.z), lastCoinsGenerationPos);
 
-				distToFirstCoinPos = global::UnityEngine.Vector3.Distance(lastCoinPos, firstCoinPos);
+				distToFirstCoinPos = Vector3.Distance(lastCoinPos, firstCoinPos);
 
-				distToCurrentStarPos = global::UnityEngine.Vector3.Distance(new Vector3(genPointTransform.position.x, lastStarPos.y, lastStarPos.z), lastStarPos);
+				distToCurrentStarPos = Vector3.Distance(new Vector3(genPointTransform.position.x, lastStarPos.y, lastStarPos.z), lastStarPos);
 
-				distToCurrentMagnetPos = global::UnityEngine.Vector3.Distance(new Vector3(genPointTransform.position.x, lastMagnetPos.y, lastMagnetPos.z), lastMagnetPos);
+				distToCurrentMagnetPos = Vector3.Distance(new Vector3(genPointTransform.position.x, lastMagnetPos.y, lastMagnetPos.z), lastMagnetPos);
 			}
 
 			if (startAreaTest)
@@ -1257,11 +1255,11 @@ public class ElementsGenerator : MonoBehaviour
 
 				if ((PlayerHandler.currentDir == PlayerHandler.DIR_UP || PlayerHandler.currentDir == PlayerHandler.DIR_DOWN))
 				{
-					startGenPoint = (int)global::UnityEngine.Vector3.Distance(new Vector3(lastGeneratedElementPos.x, lastGeneratedElementPos.y, genPointTransform.position.z), lastGeneratedElementPos);
+					distToLastGenElement = (int)Vector3.Distance(new Vector3(lastGeneratedElementPos.x, lastGeneratedElementPos.y, genPointTransform.position.z), lastGeneratedElementPos);
 				}
 				else if ((PlayerHandler.currentDir == PlayerHandler.DIR_LEFT || PlayerHandler.currentDir == PlayerHandler.DIR_RIGHT))
 				{
-					startGenPoint = (int)global::UnityEngine.Vector3.Distance(new Vector3(genPointTransform.position.x, lastGeneratedElementPos.y, lastGeneratedElementPos.z), lastGeneratedElementPos);
+					distToLastGenElement = (int)Vector3.Distance(new Vector3(genPointTransform.position.x, lastGeneratedElementPos.y, lastGeneratedElementPos.z), lastGeneratedElementPos);
 				}
 			}
 
@@ -1270,7 +1268,7 @@ public class ElementsGenerator : MonoBehaviour
 			// level 6 needs 250. It also needs the single magnet to be free and the last placed
 			// element to be at least 4 units back. Because the magnet test in turn needs the star
 			// to be free, a star and a magnet are never out at the same time.
-			if (!(distToCurrentStarPos < DEFAULT_STARS_GEN_DIST + (DEFAULT_STARS_GEN_DIST * 6 - LoopHandler.starsFrequencyLevel * DEFAULT_STARS_GEN_DIST) || !bonusMagnetList[0].isFree || startGenPoint < DEFAULT_DIST_BTW_ELEMENTS))
+			if (!(distToCurrentStarPos < DEFAULT_STARS_GEN_DIST + (DEFAULT_STARS_GEN_DIST * 6 - LoopHandler.starsFrequencyLevel * DEFAULT_STARS_GEN_DIST) || !bonusMagnetList[0].isFree || distToLastGenElement < DEFAULT_DIST_BTW_ELEMENTS))
 			{
 				if ((UnityEngine.Random.Range(0, 101) < LevelsConfigurator.BONUS_STAR_PROB))
 				{
@@ -1360,18 +1358,18 @@ public class ElementsGenerator : MonoBehaviour
 
 				if ((PlayerHandler.currentDir == PlayerHandler.DIR_UP || PlayerHandler.currentDir == PlayerHandler.DIR_DOWN))
 				{
-					startGenPoint = (int)global::UnityEngine.Vector3.Distance(new Vector3(lastGeneratedElementPos.x, lastGeneratedElementPos.y, genPointTransform.position.z), lastGeneratedElementPos);
+					distToLastGenElement = (int)Vector3.Distance(new Vector3(lastGeneratedElementPos.x, lastGeneratedElementPos.y, genPointTransform.position.z), lastGeneratedElementPos);
 				}
 				else if ((PlayerHandler.currentDir == PlayerHandler.DIR_LEFT || PlayerHandler.currentDir == PlayerHandler.DIR_RIGHT))
 				{
-					startGenPoint = (int)global::UnityEngine.Vector3.Distance(new Vector3(genPointTransform.position.x, lastGeneratedElementPos.y, lastGeneratedElementPos.z), lastGeneratedElementPos);
+					distToLastGenElement = (int)Vector3.Distance(new Vector3(genPointTransform.position.x, lastGeneratedElementPos.y, lastGeneratedElementPos.z), lastGeneratedElementPos);
 				}
 			}
 
 			// This gate mirrors the star gate, with a base of 175 and magnetDurationLevel in place
 			// of the frequency level. Level 1 needs 175 * 6 = 1050 units, and level 6 needs 175.
 			// The free-star check keeps a magnet from spawning while the star is in use.
-			if (!(distToCurrentMagnetPos < DEFAULT_MAGNETS_GEN_DIST + (DEFAULT_MAGNETS_GEN_DIST * 6 - LoopHandler.magnetDurationLevel * DEFAULT_MAGNETS_GEN_DIST) || !bonusStarList[0].isFree || startGenPoint < DEFAULT_DIST_BTW_ELEMENTS))
+			if (!(distToCurrentMagnetPos < DEFAULT_MAGNETS_GEN_DIST + (DEFAULT_MAGNETS_GEN_DIST * 6 - LoopHandler.magnetDurationLevel * DEFAULT_MAGNETS_GEN_DIST) || !bonusStarList[0].isFree || distToLastGenElement < DEFAULT_DIST_BTW_ELEMENTS))
 			{
 				if ((UnityEngine.Random.Range(0, 101) < LevelsConfigurator.BONUS_MAGNET_PROB))
 				{
@@ -1456,11 +1454,11 @@ public class ElementsGenerator : MonoBehaviour
 
 				if ((PlayerHandler.currentDir == PlayerHandler.DIR_UP || PlayerHandler.currentDir == PlayerHandler.DIR_DOWN))
 				{
-					startGenPoint = (int)global::UnityEngine.Vector3.Distance(new Vector3(lastGeneratedElementPos.x, lastGeneratedElementPos.y, genPointTransform.position.z), lastGeneratedElementPos);
+					distToLastGenElement = (int)Vector3.Distance(new Vector3(lastGeneratedElementPos.x, lastGeneratedElementPos.y, genPointTransform.position.z), lastGeneratedElementPos);
 				}
 				else if ((PlayerHandler.currentDir == PlayerHandler.DIR_LEFT || PlayerHandler.currentDir == PlayerHandler.DIR_RIGHT))
 				{
-					startGenPoint = (int)global::UnityEngine.Vector3.Distance(new Vector3(genPointTransform.position.x, lastGeneratedElementPos.y, lastGeneratedElementPos.z), lastGeneratedElementPos);
+					distToLastGenElement = (int)Vector3.Distance(new Vector3(genPointTransform.position.x, lastGeneratedElementPos.y, lastGeneratedElementPos.z), lastGeneratedElementPos);
 				}
 			}
 
@@ -1476,7 +1474,7 @@ public class ElementsGenerator : MonoBehaviour
 					// element is at least 4 units back. COIN_TYPE is never assigned, so it is 0,
 					// which is also the value Clear writes into lastGeneratedElementType. After
 					// Clear, that state therefore counts as "last was a coin".
-					if ((lastGeneratedElementType == COIN_TYPE || lastGeneratedElementType == ZOMBIE_TYPE || !(startGenPoint < DEFAULT_DIST_BTW_ELEMENTS)))
+					if ((lastGeneratedElementType == COIN_TYPE || lastGeneratedElementType == ZOMBIE_TYPE || !(distToLastGenElement < DEFAULT_DIST_BTW_ELEMENTS)))
 					{
 						coinsGenContinous = true;
 
@@ -1651,7 +1649,7 @@ public class ElementsGenerator : MonoBehaviour
 								// A wave ends when sinAcc reaches pi, which is a half sine arc.
 								// The new mode is picked and the loop exits for this frame, so the
 								// next mode starts on a later frame.
-								if (!(sinAcc < 3.1415927f))
+								if (!(sinAcc < Mathf.PI))
 								{
 									sinAcc = 0;
 									coinsGenCount = 0;
@@ -1753,9 +1751,9 @@ public class ElementsGenerator : MonoBehaviour
 									// 0.454 * PLAYER_BASE_MAX_Y, plus 0.4.
 									sinAcc += Mathf.PI * yMoveDampCoinWave;
 
-									if (!(sinAcc <= 3.1415927f))
+									if (!(sinAcc <= Mathf.PI))
 									{
-										sinAcc = 3.1415927f;
+										sinAcc = Mathf.PI;
 									}
 
 									if (coinsGenMode == COINS_MODE_WAVE_CT)
@@ -1812,9 +1810,9 @@ public class ElementsGenerator : MonoBehaviour
 								{
 									sinAcc += Mathf.PI * yMoveDampCoinWave;
 
-									if (!(sinAcc <= 3.1415927f))
+									if (!(sinAcc <= Mathf.PI))
 									{
-										sinAcc = 3.1415927f;
+										sinAcc = Mathf.PI;
 									}
 
 									if (coinsGenMode == COINS_MODE_WAVE_CT)
@@ -1868,9 +1866,9 @@ public class ElementsGenerator : MonoBehaviour
 								{
 									sinAcc += Mathf.PI * yMoveDampCoinWave;
 
-									if (!(sinAcc <= 3.1415927f))
+									if (!(sinAcc <= Mathf.PI))
 									{
-										sinAcc = 3.1415927f;
+										sinAcc = Mathf.PI;
 									}
 
 									if (coinsGenMode == COINS_MODE_WAVE_CT)
@@ -1924,9 +1922,9 @@ public class ElementsGenerator : MonoBehaviour
 								{
 									sinAcc += Mathf.PI * yMoveDampCoinWave;
 
-									if (!(sinAcc <= 3.1415927f))
+									if (!(sinAcc <= Mathf.PI))
 									{
-										sinAcc = 3.1415927f;
+										sinAcc = Mathf.PI;
 									}
 
 									if (coinsGenMode == COINS_MODE_WAVE_CT)
@@ -1978,7 +1976,7 @@ public class ElementsGenerator : MonoBehaviour
 								{
 									if (coinsGenMode == COINS_MODE_WAVE_CT || coinsGenMode == COINS_MODE_WAVE_LX || coinsGenMode == COINS_MODE_WAVE_RX)
 									{
-										sinAcc = 3.1415927f;
+										sinAcc = Mathf.PI;
 									}
 								}
 							}
