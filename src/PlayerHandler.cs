@@ -8,7 +8,7 @@ public class PlayerHandler : MonoBehaviour {
     static public float currentSpeed=0,lastSpeed=0;
     /// <summary>
     /// These constants share values across groups: BORN and DIR_UP are both 0, ZOMBIE equals
-    /// JUMP_RISE (7), and VEHICLE equals GO_DOWN... no, VEHICLE equals JUMP_FALL (8). Each value is
+    /// JUMP_RISE (7), and VEHICLE equals JUMP_FALL (8). Each value is
     /// only compared within its own variable (state, jumpState, causeOfDeath, the buffers), so keep
     /// any new value distinct within its group.
     /// </summary>
@@ -122,7 +122,7 @@ public class PlayerHandler : MonoBehaviour {
 	    cameraTransform=GameObject.Find("Camera").transform;
 	    // Places the camera CAMERA_DIST_FROM_PLAYER units behind the runner, measured along the
 	    // camera's own forward axis.
-	    cameraCenterPoint.z=cameraRightPoint.z=cameraLeftPoint.z=objectTransform.position.z-((Vector3)cameraTransform.forward).z*CAMERA_DIST_FROM_PLAYER;
+	    cameraCenterPoint.z=cameraRightPoint.z=cameraLeftPoint.z=objectTransform.position.z-cameraTransform.forward.z*CAMERA_DIST_FROM_PLAYER;
 	    Vector3 tmpIVec=cameraTransform.position;
 	    tmpIVec.z=cameraCenterPoint.z;
 	    cameraTransform.position=tmpIVec;
@@ -141,8 +141,8 @@ public class PlayerHandler : MonoBehaviour {
 	    // Initialize player object's position
 	    cameraTransform=GameObject.Find("Camera").transform;
 	    // A recreated runner starts from the camera's x/z at the current floor height (minY, so
-	    // this also works inside a gallery). Line 130 then pushes it forward by the camera
-	    // distance.
+	    // this also works inside a gallery). The last line of this branch then pushes it forward by
+	    // the camera distance.
 	    Vector3 tmpVec=objectTransform.position;
 	    tmpVec.x=cameraTransform.position.x;
 	    objectTransform.position=tmpVec;
@@ -1811,7 +1811,7 @@ public class PlayerHandler : MonoBehaviour {
 		// lane points. These are 1.96 from centre against the player's 2.8.
 		if(currentDir==DIR_UP) {
 		    // For UP/DOWN only x is compared. For RIGHT/LEFT the whole vectors are compared
-		    // (1773), which matches only because the running-axis coordinate of all lane points
+		    // below, which matches only because the running-axis coordinate of all lane points
 		    // and pointToReach is kept equal every frame.
 		    if(pointToReach.x==rightPoint.x) {
 			tmpVec=cameraTransform.position;
@@ -2244,7 +2244,7 @@ public class PlayerHandler : MonoBehaviour {
 			ElementHandler elementHandlerZombieCorpse=(ElementHandler)other.gameObject.GetComponent(typeof(ElementHandler));
 			// Objects with an ElementHandler in the DEAD state can be passed through. Objects
 			// without one count as a vehicle death.
-			if(elementHandlerZombieCorpse!=null && elementHandlerZombieCorpse.state!=DEAD
+			if(elementHandlerZombieCorpse!=null && elementHandlerZombieCorpse.state!=ElementHandler.DEAD
 			   || elementHandlerZombieCorpse==null) {
 			    ragdollTransform=(Transform)Instantiate(ragdollPrefab,objectTransform.position,objectTransform.rotation);
 			    ragdollTransform.parent=objectTransform.parent;
@@ -2402,7 +2402,7 @@ public class PlayerHandler : MonoBehaviour {
 			leftPoint.y=other.gameObject.transform.position.y;
 			leftPoint.z=other.gameObject.transform.position.z;
 			cameraCenterPoint.x=centerPoint.x;
-			cameraCenterPoint.z=centerPoint.z-((Vector3)cameraTransform.forward).z*CAMERA_DIST_FROM_PLAYER;
+			cameraCenterPoint.z=centerPoint.z-cameraTransform.forward.z*CAMERA_DIST_FROM_PLAYER;
 			cameraRightPoint.x=cameraCenterPoint.x-LANE_HALF_WIDTH_CAMERA;
 			cameraRightPoint.z=cameraCenterPoint.z;
 			cameraLeftPoint.x=cameraCenterPoint.x+LANE_HALF_WIDTH_CAMERA;
@@ -2428,7 +2428,7 @@ public class PlayerHandler : MonoBehaviour {
 			leftPoint.y=other.gameObject.transform.position.y;
 			leftPoint.z=other.gameObject.transform.position.z;
 			cameraCenterPoint.x=centerPoint.x;
-			cameraCenterPoint.z=centerPoint.z-((Vector3)cameraTransform.forward).z*CAMERA_DIST_FROM_PLAYER;
+			cameraCenterPoint.z=centerPoint.z-cameraTransform.forward.z*CAMERA_DIST_FROM_PLAYER;
 			cameraRightPoint.x=cameraCenterPoint.x+LANE_HALF_WIDTH_CAMERA;
 			cameraRightPoint.z=cameraCenterPoint.z;
 			cameraLeftPoint.x=cameraCenterPoint.x-LANE_HALF_WIDTH_CAMERA;
@@ -2452,7 +2452,7 @@ public class PlayerHandler : MonoBehaviour {
 			leftPoint.x=other.gameObject.transform.position.x;
 			leftPoint.y=other.gameObject.transform.position.y;
 			leftPoint.z=other.gameObject.transform.position.z-LANE_HALF_WIDTH;
-			cameraCenterPoint.x=centerPoint.x-((Vector3)cameraTransform.forward).x*CAMERA_DIST_FROM_PLAYER;
+			cameraCenterPoint.x=centerPoint.x-cameraTransform.forward.x*CAMERA_DIST_FROM_PLAYER;
 			cameraCenterPoint.z=centerPoint.z;
 			cameraRightPoint.x=cameraCenterPoint.x;
 			cameraRightPoint.z=cameraCenterPoint.z+LANE_HALF_WIDTH_CAMERA;
@@ -2473,7 +2473,7 @@ public class PlayerHandler : MonoBehaviour {
 			leftPoint.x=other.gameObject.transform.position.x;
 			leftPoint.y=other.gameObject.transform.position.y;
 			leftPoint.z=other.gameObject.transform.position.z+LANE_HALF_WIDTH;
-			cameraCenterPoint.x=centerPoint.x-((Vector3)cameraTransform.forward).x*CAMERA_DIST_FROM_PLAYER;
+			cameraCenterPoint.x=centerPoint.x-cameraTransform.forward.x*CAMERA_DIST_FROM_PLAYER;
 			cameraCenterPoint.z=centerPoint.z;
 			cameraRightPoint.x=cameraCenterPoint.x;
 			cameraRightPoint.z=cameraCenterPoint.z-LANE_HALF_WIDTH_CAMERA;
@@ -2507,7 +2507,7 @@ public class PlayerHandler : MonoBehaviour {
 		descentGallery=true;
 		// Entering snaps the runner to 11 units before the gallery trigger on its running axis,
 		// keeping the height. Leaving snaps to 14.25 units before the trigger.
-		tmpVec=other.gameObject.transform.position-((Vector3)objectTransform.forward)*11;
+		tmpVec=other.gameObject.transform.position-objectTransform.forward*11;
 		objectTransform.position=new Vector3(tmpVec.x,objectTransform.position.y,tmpVec.z);
 	    }
 	    else if(layer==StageHandler.GALLERY && descentGallery) {
@@ -2515,7 +2515,7 @@ public class PlayerHandler : MonoBehaviour {
 		lastGalleryGO=other.gameObject;
 		subState=ON_GALLERY;
 		descentGallery=false;
-		tmpVec=other.gameObject.transform.position-((Vector3)objectTransform.forward)*14.25f;
+		tmpVec=other.gameObject.transform.position-objectTransform.forward*14.25f;
 		objectTransform.position=new Vector3(tmpVec.x,objectTransform.position.y,tmpVec.z);
 	    }
 	    else if(layer==StageHandler.BONUS_COIN || layer==StageHandler.BONUS_STAR) {
