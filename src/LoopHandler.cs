@@ -3215,7 +3215,7 @@ public class LoopHandler : MonoBehaviour
 	    enableMusic = PlayerPrefs.GetInt("musicOn", 1);
 	    enableSound = PlayerPrefs.GetInt("soundOn", 1);
         int i = 0;
-        bool howToAllZero = true;
+        bool noHowToText = true;
         howToTextsNeededList = new int[HOW_TO_COUNT];
         for (i = 0; i < howToTextsNeededList.Length; i++) {
             howToTextsNeededList[i] = PlayerPrefs.GetInt("howTo"+i+"-show", 0);
@@ -3223,10 +3223,10 @@ public class LoopHandler : MonoBehaviour
                 howToTextsNeededList[i] = 0;
             }
             if (howToTextsNeededList[i] == 0) {
-                howToAllZero = false;
+                noHowToText = false;
             }
         }
-		if (howToAllZero) {
+		if (noHowToText) {
 			enableHowToPlay = 0;
 			PlayerPrefs.SetInt("howToOn", enableHowToPlay);	
         }
@@ -3264,9 +3264,9 @@ public class LoopHandler : MonoBehaviour
 	
 	void ClearUserData()
 	{
-		int starIntroValue = PlayerPrefs.GetInt("first_launch", 1);
+		int firstLaunchValue = PlayerPrefs.GetInt("first_launch", 1);
 		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetInt("first_launch", starIntroValue);
+		PlayerPrefs.SetInt("first_launch", firstLaunchValue);
 		if (needFetchingCoins) {
 			PlayerPrefs.SetInt("need_coins", 1);
 		} else {
@@ -3325,8 +3325,7 @@ public class LoopHandler : MonoBehaviour
 	    //=================================================
         // Rescale background result
 	    //=================================================
-		float irlar = yHeight / xWidth;
-		float ar = irlar / 0.66666666666666666666666666666667f;
+		float ar = yHeight / xWidth / 0.66666666666666666666666666666667f;
 		float extScale = 1f;
 		if (deviceScreenAR == SCREEN_AR_3_2) {
 			extScale = 1f;
