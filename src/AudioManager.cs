@@ -32,7 +32,7 @@ public class AudioManager : MonoBehaviour {
 	/// Names which clip the next fade-out swaps in. NONE keeps the current clip, so the same track
 	/// fades out and back in.
 	/// </summary>
-	private static  int 		currentMusic				= NONE;
+	private static  int 		nextMusic					= NONE;
 	/// <summary>
 	/// Target volume for a fade-in, taken from the music source's inspector volume in Awake.
 	/// </summary>
@@ -132,7 +132,7 @@ public class AudioManager : MonoBehaviour {
 	public virtual  void Awake () {
 		
 		fadeState		= NONE;
-		currentMusic	= NONE;
+		nextMusic		= NONE;
 		
 		aSourceMusic	= ASMusic;
 		aSourceSounds	= ASSounds;
@@ -287,12 +287,12 @@ public class AudioManager : MonoBehaviour {
 				fadeState			= MUSIC_FADE_IN;
 				
 				// The clip is swapped only at silence, so the change is never heard.
-				if ( currentMusic != NONE ) {
+				if ( nextMusic != NONE ) {
 					
-					if ( currentMusic == MENU_MUSIC ) {
+					if ( nextMusic == MENU_MUSIC ) {
 						
 						aSourceMusic.clip	= menuMusicClip;
-					} else if ( currentMusic == INGAME_MUSIC ) {
+					} else if ( nextMusic == INGAME_MUSIC ) {
 						
 						aSourceMusic.clip	= inGameMusicClip;
 					}
@@ -316,19 +316,19 @@ public class AudioManager : MonoBehaviour {
 				
 				fadeState			= NONE;
 				
-				if ( currentMusic != NONE ) {
+				if ( nextMusic != NONE ) {
 					
-					if ( currentMusic == MENU_MUSIC ) {
+					if ( nextMusic == MENU_MUSIC ) {
 						
 						aSourceMusic.clip	= menuMusicClip;
-					} else if ( currentMusic == INGAME_MUSIC ) {
+					} else if ( nextMusic == INGAME_MUSIC ) {
 						
 						aSourceMusic.clip	= inGameMusicClip;
 					}
 				}
 				
 				// The clip swap above happens before Pause, so a later Play resumes whichever clip
-				// currentMusic named.
+				// nextMusic named.
 				if ( aSourceMusic.isPlaying )
 					aSourceMusic.Pause();
 			}
@@ -345,12 +345,12 @@ public class AudioManager : MonoBehaviour {
 				
 				fadeState			= NONE;
 				
-				if ( currentMusic != NONE ) {
+				if ( nextMusic != NONE ) {
 					
-					if ( currentMusic == MENU_MUSIC ) {
+					if ( nextMusic == MENU_MUSIC ) {
 						
 						aSourceMusic.clip	= menuMusicClip;
-					} else if ( currentMusic == INGAME_MUSIC ) {
+					} else if ( nextMusic == INGAME_MUSIC ) {
 						
 						aSourceMusic.clip	= inGameMusicClip;
 					}
@@ -385,19 +385,19 @@ public class AudioManager : MonoBehaviour {
 	
 	public static  void PlayMusic ( int music ) {
 		
-		// Requesting the clip already loaded still fades out and back in, with currentMusic NONE
+		// Requesting the clip already loaded still fades out and back in, with nextMusic NONE
 		// to keep that clip.
 		if ( music == MENU_MUSIC ) {
 			
 			if ( aSourceMusic.clip != menuMusicClip ) {
 				
 				fadeState		= MUSIC_FADE_OUT_THEN_PLAY;
-				currentMusic	= music;
+				nextMusic		= music;
 				
 			} else {
 				
 				fadeState		= MUSIC_FADE_OUT_THEN_PLAY;
-				currentMusic	= NONE;
+				nextMusic		= NONE;
 			}
 			
 		} else if ( music == INGAME_MUSIC ) {
@@ -405,12 +405,12 @@ public class AudioManager : MonoBehaviour {
 			if ( aSourceMusic.clip != inGameMusicClip ) {
 				
 				fadeState		= MUSIC_FADE_OUT_THEN_PLAY;
-				currentMusic	= music;
+				nextMusic		= music;
 				
 			} else if ( ! LoopHandler.gameInPause ) {
 				
 				fadeState		= MUSIC_FADE_OUT_THEN_PLAY;
-				currentMusic	= NONE;
+				nextMusic		= NONE;
 			}
 		}
 	}

@@ -224,8 +224,7 @@ public class ElementHandler : MonoBehaviour {
 			if (state == ElementHandler.BORN) {
 				if (type == TYPE_CAR_1 || type == TYPE_CAR_2) {
 					// Half of new cars sound the horn once.
-					int rndVegStart = Random.Range(0, 2);
-					if (rndVegStart == 0) {
+					if (Random.Range(0, 2) == 0) {
 						AudioManager.PlaySoundFX(AudioManager.VEHICLE_HORN);
 					}
 				}
@@ -439,8 +438,8 @@ public class ElementHandler : MonoBehaviour {
 				if (PlayerHandler.shotgunEnabled) {
 					if (type == TYPE_BARREL_EXP) {
 						PlayerHandler.zombieKilled = true;
-						Transform newReward = (Transform) Instantiate(explosionFXPrefab, objectTransform.position, explosionFXPrefab.rotation);
-						newReward.parent = objectTransform.parent;
+						Transform newExplosion = (Transform) Instantiate(explosionFXPrefab, objectTransform.position, explosionFXPrefab.rotation);
+						newExplosion.parent = objectTransform.parent;
 						// The barrel is hidden here without FreeElement, so its pool fields stay
 						// as they were.
 						gameObject.SetActive(false);

@@ -75,12 +75,12 @@ public class LevelsConfigurator : MonoBehaviour {
             currentLevel = 4;
           } else {
             // more challenging bonus levels
-            float progression = Random.Range(1, 101);
-            if (progression <= 30) {
+            float levelRand = Random.Range(1, 101);
+            if (levelRand <= 30) {
               currentLevel = 4;
-            } else if (progression <= 60) {
-              currentLevel = 11;
-            } else if (progression <= 100) {
+            } else if (levelRand <= 60) {
+              currentLevel = MAX_LEVEL;
+            } else if (levelRand <= 100) {
               currentLevel = 10;
             }
           }
