@@ -67,14 +67,11 @@ public class BlockInfo : MonoBehaviour {
 			
 			this.distTimer		= 0;
 			
-			Renderer childRenderer	= null;
-			
 			var distFromPlayer		= Vector3.Distance( this.playerTransform.position, this.blockTransform.position );
 			
 			if ( distFromPlayer < 180.0f ) {
 				
-				foreach ( Renderer childRenderer_loopVariable in this.objectsRendererList ) {
-					childRenderer = childRenderer_loopVariable;
+				foreach ( Renderer childRenderer in this.objectsRendererList ) {
 					if ( ! childRenderer.enabled && ! childRenderer.CompareTag( StageHandler.ENV_BASIC ) ) {
 						// Light effect renderers come back only outside daytime; during the day
 						// they stay hidden.
@@ -85,8 +82,7 @@ public class BlockInfo : MonoBehaviour {
 				
 			} else 
 			{
-				foreach ( Renderer childRenderer_loopVariable in this.objectsRendererList ) {
-					childRenderer = childRenderer_loopVariable;
+				foreach ( Renderer childRenderer in this.objectsRendererList ) {
 					if ( childRenderer.enabled && ! childRenderer.CompareTag( StageHandler.ENV_BASIC ) )
 						childRenderer.enabled	= false;
 					}

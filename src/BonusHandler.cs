@@ -160,8 +160,8 @@ public class BonusHandler : MonoBehaviour
 	public virtual void OnTriggerEnter ( Collider other  )
 	{
 		if ( state == LIVE ) {
-			int other2 = other.gameObject.layer;
-			if ( other2 == StageHandler.PLAYER ) {
+			int otherLayer = other.gameObject.layer;
+			if ( otherLayer == StageHandler.PLAYER ) {
 				// Set before scoring so a second trigger in the same frame cannot collect it
 				// again.
 				state = DEAD;
@@ -196,7 +196,7 @@ public class BonusHandler : MonoBehaviour
 					PlayerHandler.magnetTimer = 0;
 					AudioManager.PlaySoundFX(AudioManager.BONUS_MAGNET);
 				}
-			} else if ( other2 == StageHandler.MAGNET_FIELD ) {
+			} else if ( otherLayer == StageHandler.MAGNET_FIELD ) {
 				subState = REACH_PLAYER;
 				magnetTransform = other.gameObject.transform;
 			}

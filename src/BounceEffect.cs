@@ -75,17 +75,15 @@ public class BounceEffect : MonoBehaviour
 
 	bool Bounce ( float dt  )
 	{
-		int tmp;
+		bool finished;
 		float p1;
-		float p2;
 		float cosVal;
 		t += dt;
 		if ( t < 1 ) {
 			p1 = P1_BOUNCE*t;
-			p2 = P2_BOUNCE;
 			// Phase offset 1.5*PI starts the cosine at 0, and the amplitude decays linearly to 0
 			// at t = 1, e.g. BOUNCE 2 gives two peaks of height MAX_SCALE*(1-t).
-			cosVal = Mathf.Cos(p1+p2)*(MAX_SCALE*(1-t));
+			cosVal = Mathf.Cos(p1+P2_BOUNCE)*(MAX_SCALE*(1-t));
 			if ( cosVal < 0 ) {
 				cosVal = -cosVal;
 			}
@@ -94,7 +92,7 @@ public class BounceEffect : MonoBehaviour
 			// z keeps the default scale, so the pop only affects x and y.
 			tmpVec.z = defaultScale.z;
 			objectTransform.localScale = tmpVec;
-			tmp = 0;
+			finished = false;
 		} else {
 			// Resetting t lets a later Init replay from the start.
 			t = 0;
@@ -102,9 +100,9 @@ public class BounceEffect : MonoBehaviour
 			tmpVec.y = defaultScale.y;
 			tmpVec.z = defaultScale.z;
 			objectTransform.localScale = tmpVec;
-			tmp = 1;
+			finished = true;
 		}
-		return tmp != 0;
+		return finished;
 	}
 
 	public virtual void Clear ()

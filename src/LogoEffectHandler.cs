@@ -67,16 +67,15 @@ public class LogoEffectHandler : MonoBehaviour
 		}
 		else
 		{
-			float b = P1_BOUNCE*t;
-			float c = P2_BOUNCE;
+			float p1 = P1_BOUNCE*t;
 			// Amplitude fades linearly: at t=0.5 the extra scale is at most 10.5*0.5 = 5.25; the
 			// +1.5*PI phase makes it start at 0.
-			float d = Mathf.Cos(b+c) * (MAX_SCALE * (1-t));
+			float cosVal = Mathf.Cos(p1+P2_BOUNCE) * (MAX_SCALE * (1-t));
 			// Taking the absolute value keeps the logo at or above its default size.
-			if(d < 0) d = -d;
+			if(cosVal < 0) cosVal = -cosVal;
 			
-			tmpVec.x = d + defaultScale.x;
-			tmpVec.y = d + defaultScale.y;
+			tmpVec.x = cosVal + defaultScale.x;
+			tmpVec.y = cosVal + defaultScale.y;
 			tmpVec.z = defaultScale.z;
 			objectTransform.localScale = tmpVec;
 		}

@@ -52,8 +52,7 @@ public class ScreenTransition : MonoBehaviour
 			if(screenTransform.position.x <= 0)
 			{
 				state = COMPLETE_FADE_IN;
-				float tmpPos = 0.0f;
-				screenTransform.position = new Vector3( tmpPos, screenTransform.position.y, screenTransform.position.z);
+				screenTransform.position = new Vector3( 0.0f, screenTransform.position.y, screenTransform.position.z);
 			}
 		}
 		else if(state == START_FADE_OUT)
@@ -66,8 +65,7 @@ public class ScreenTransition : MonoBehaviour
 				// Both directions pass through DONE for one frame before Clear, so callers
 				// polling state can see completion.
 				state = COMPLETE_FADE_OUT;
-				float tmpPos = 1.0f;
-				screenTransform.position = new Vector3( tmpPos, screenTransform.position.y, screenTransform.position.z);
+				screenTransform.position = new Vector3( 1.0f, screenTransform.position.y, screenTransform.position.z);
 			}
 		}
 		else if(state == COMPLETE_FADE_IN || state == COMPLETE_FADE_OUT)
